@@ -1,0 +1,18 @@
+using Ralsaren.Domain.Model.Base;
+
+namespace Ralsaren.Domain.Model.StoreModel
+{
+    /// <summary>
+    /// IsNave is nullable, so null means not set, distinct from false.
+    /// </summary>
+    public class TipoDescarga : Base.ListableObject
+    {
+        public string Nombre { get; set; }
+        public bool? IsNave { get; set; }
+
+        public string GetListText()
+        {
+            return Nombre;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Ralsaren.Domain.Model.Base;
+
+namespace Ralsaren.Domain.Model.StoreModel
+{
+    /// <summary>
+    /// Lists show UsuarioNom; UsuarioAlias is not displayed.
+    /// </summary>
+    public class Usuario : Base.ListableObject
+    {
+        public string UsuarioAlias { get; set; }
+        public string UsuarioNom { get; set; }
+
+        public string GetListText()
+        {
+            return UsuarioNom;
+        }
+    }
+}

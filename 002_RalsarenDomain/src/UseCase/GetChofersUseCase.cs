@@ -1,0 +1,30 @@
+using System;
+using Ralsaren.Domain.Model;
+using Ralsaren.Domain.Model.Base;
+using Ralsaren.Domain.Repository;
+using ServiceLocator;
+using Ralsaren.Domain.Model.StoreModel;
+using Environment = Ralsaren.Domain.Model.Administration.Environment;
+using System.Collections.Generic;
+
+namespace Ralsaren.Domain.UseCase
+{
+    public class GetChofersUseCase
+    {
+        ISQLiteRepository sqliteRepository;
+
+        public GetChofersUseCase()
+        {
+            sqliteRepository = Locator.Current.GetService<ISQLiteRepository>();
+        }
+
+        /// <summary>
+        /// Returns the drivers from the local store unfiltered, as the repository provides them.
+        /// </summary>
+        public IEnumerable<Chofer> Execute()
+        {
+            var response = sqliteRepository.GetChofers();
+            return response;
+        }
+    }
+}

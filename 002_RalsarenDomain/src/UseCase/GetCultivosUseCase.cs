@@ -1,0 +1,30 @@
+using System;
+using Ralsaren.Domain.Model;
+using Ralsaren.Domain.Model.Base;
+using Ralsaren.Domain.Repository;
+using ServiceLocator;
+using Ralsaren.Domain.Model.StoreModel;
+using Environment = Ralsaren.Domain.Model.Administration.Environment;
+using System.Collections.Generic;
+
+namespace Ralsaren.Domain.UseCase
+{
+    public class GetCultivosUseCase
+    {
+        ISQLiteRepository sqliteRepository;
+
+        public GetCultivosUseCase()
+        {
+            sqliteRepository = Locator.Current.GetService<ISQLiteRepository>();
+        }
+
+        /// <summary>
+        /// Returns the crops held locally, in the repository's order, with no filtering.
+        /// </summary>
+        public IEnumerable<Cultivo> Execute()
+        {
+            var response = sqliteRepository.GetCultivos();
+            return response;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using Ralsaren.Domain.Model;
+using Ralsaren.Domain.Model.Base;
+using Ralsaren.Domain.Repository;
+using ServiceLocator;
+using Ralsaren.Domain.Model.StoreModel;
+using Environment = Ralsaren.Domain.Model.Administration.Environment;
+using System.Collections.Generic;
+
+namespace Ralsaren.Domain.UseCase
+{
+    public class GetEmpacadoresUseCase
+    {
+        ISQLiteRepository sqliteRepository;
+
+        public GetEmpacadoresUseCase()
+        {
+            sqliteRepository = Locator.Current.GetService<ISQLiteRepository>();
+        }
+
+        /// <summary>
+        /// Returns only the balers stored for the given plant code, as filtered by the repository.
+        /// </summary>
+        public IEnumerable<Empacador> Execute(string plantaCod)
+        {
+            var response = sqliteRepository.GetEmpacadores(plantaCod);
+            return response;
+        }
+    }
+}

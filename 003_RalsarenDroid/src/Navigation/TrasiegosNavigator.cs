@@ -1,0 +1,22 @@
+using Ralsaren.Droid.UI.Features.Main;
+using Ralsaren.Presentation.Navigation;
+using Android.Content;
+using Droid.Navigation;
+using Presentation.Navigation.Base;
+using ServiceLocator;
+
+
+namespace Ralsaren.Droid.Navigation
+{
+    public class TrasiegosNavigator : BaseNavigator, ITrasiegosNavigator
+    {
+        /// <summary>
+        /// Finishes the activity, which returns to the previous screen on the back stack.
+        /// </summary>
+        public void Close()
+        {
+            activity.Finish();
+        }
+
+    }
+}

@@ -1,0 +1,40 @@
+using Android.Content;
+using Ralsaren.Domain.Model;
+using Ralsaren.Domain.Services;
+using Ralsaren.Domain.UseCase;
+using ServiceLocator;
+using Java.Lang;
+using Microsoft.AppCenter.Crashes;
+using Android.Runtime;
+
+namespace Ralsaren.Droid.Receiver
+{
+    [BroadcastReceiver(Enabled = true, Exported = false, Label = "Connectivity Plugin Broadcast Receiver")]
+    [Preserve(AllMembers = true)]
+    public class NetworkChangeReceiver : BroadcastReceiver
+    {
+        /// <summary>
+        /// Pending data syncs only when the status is From2G or From3G. Other states do nothing.
+        /// </summary>
+        public override void OnReceive(Context context, Intent intent)
+        {
+            var networkService = Locator.Current.GetService<INetworkService>();
+            switch (networkService.GetConnectivityStatus()){
+                case NetworkType.From2G:
+                    var sincroPendingUseCaseFrom2G = Locator.Current.GetService<SincroPendingUseCase>();
+                    // Execute is not awaited, so OnReceive returns while the sync may still be
+                    // running.
+                    sincroPendingUseCaseFrom2G.Execute();
+                    break;
+                
+                case NetworkType.From3G:
+                    var sincroPendingUseCase = Locator.Current.GetService<SincroPendingUseCase>();
+                    sincroPendingUseCase.Execute();
+                    break;
+                case NetworkType.DOWNLOADER_STOPPED_NET_DISCONNECT:
+                    break;
+            }
+
+        }
+    }
+}
