@@ -3,7 +3,7 @@ using Ralsaren.Domain.Repository;
 using Ralsaren.Domain.Services;
 using Ralsaren.Domain.UseCase;
 using Messenger;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Domain
 {

@@ -10,5 +10,11 @@ namespace Ralsaren.Domain
         public static string SecurityScope { get; set; }
 
         public static string DateFormat { get; set; }
+
+        // Settings keys of the saved session, written at sign-in and cleared at logout.
+        public const string LastUser = "LastUser";
+        public const string LastUserInfo = "LastUserInfo";
+        public const string LastSession = "LastSession";
+        public const string LastDate = "LastDate";
     }
 }

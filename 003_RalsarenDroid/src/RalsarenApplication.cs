@@ -16,7 +16,7 @@ using Ralsaren.Droid.Services;
 using Ralsaren.Presentation;
 using Ralsaren.Presentation.Navigation;
 using Domain.Services;
-using ServiceLocator;
+using Splat;
 using Droid.Services;
 
 namespace Ralsaren.Droid;

@@ -8,7 +8,7 @@ using Ralsaren.Presentation.UI.Features.Splash;
 using Ralsaren.Presentation.UI.Features.Stores;
 using Ralsaren.Presentation.UI.Features.Trasiegos;
 using Ralsaren.Presentation.UI.Features.TrasiegosList;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Presentation
 {

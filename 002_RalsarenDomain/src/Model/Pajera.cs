@@ -20,7 +20,11 @@ namespace Ralsaren.Domain.Model
             All = 0,
             Active = 1,
             Pending = 2,
-            Finish = 3
+            Finish = 3,
+            // States of a sub-store row on the inspection screen.
+            Pendiente = 4,
+            Creada = 5,
+            CERRADO = 6
         }
 
         public enum PrevencionType

@@ -2,7 +2,7 @@ using System;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Repository;
-using ServiceLocator;
+using Splat;
 using System.Threading.Tasks;
 
 namespace Ralsaren.Domain.UseCase

@@ -4,7 +4,7 @@ using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Repository;
 using Messenger;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Domain.UseCase
 {

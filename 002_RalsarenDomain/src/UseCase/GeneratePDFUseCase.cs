@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Services;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Domain.UseCase
 {

@@ -3,7 +3,7 @@ using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Repository;
 using Microsoft.AppCenter.Crashes;
-using ServiceLocator;
+using Splat;
 using System.Threading.Tasks;
 using System.Linq;
 

@@ -3,9 +3,8 @@ using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain.Repository;
-using ServiceLocator;
+using Splat;
 using System.Linq;
-using Environment = Ralsaren.Domain.Model.Administration.Environment;
 
 namespace Ralsaren.Domain.UseCase
 {

@@ -1,7 +1,7 @@
 using System;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Repository;
-using ServiceLocator;
+using Splat;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Crashes;
 using Ralsaren.Domain.Model;

@@ -2,8 +2,7 @@ using System;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Repository;
-using ServiceLocator;
-using Environment = Ralsaren.Domain.Model.Administration.Environment;
+using Splat;
 using System.Collections.Generic;
 
 namespace Ralsaren.Domain.UseCase

@@ -2,9 +2,8 @@ using System;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Repository;
-using ServiceLocator;
+using Splat;
 using Ralsaren.Domain.Model.StoreModel;
-using Environment = Ralsaren.Domain.Model.Administration.Environment;
 using System.Collections.Generic;
 
 namespace Ralsaren.Domain.UseCase

@@ -9,7 +9,7 @@ using Ralsaren.Domain.Repository;
 using Messenger;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Domain.UseCase
 {
@@ -88,7 +88,7 @@ namespace Ralsaren.Domain.UseCase
                 // Each match group holds the records that share an inspection code, or the same
                 // positive TempId and id. All but the last match go into Delete, so only the
                 // latest copy of a group is sent.
-                var indices = pending.Where(x => (x.PajeraCod != null && x.PajeraCod.Equals(pending[j].PajeraCod)) || (pending[j].TempId > 0 && x.TempId == pending[j].TempId &&  x.id == pending[j].id)).ToList();
+                var indices = pending.Where(x => (x.PajeraCod != null && x.PajeraCod.Equals(DeleteUpdate[j].PajeraCod)) || (DeleteUpdate[j].TempId > 0 && x.TempId == DeleteUpdate[j].TempId &&  x.id == DeleteUpdate[j].id)).ToList();
                 // Stopping at Count - 1 keeps the final match. A group of one adds nothing.
                 for (int i = 0; i < indices.Count - 1; i++)
                 {
@@ -367,7 +367,7 @@ namespace Ralsaren.Domain.UseCase
             {
                 if (info.TDIGIADJUNTOS.ElementAt(i).Base64 != null && info.TDIGIADJUNTOS.ElementAt(i).DgadId == null)
                 {
-                    Sincro sincro = new Sincro { Type = (int)SincroType.Attachemnt, Serialized = info.TDIGIADJUNTOS.ElementAt(i).Base64, NameDocumento = info.TDIGIADJUNTOS.ElementAt(i).DgadNombre, IdDocumento = (long)data.TDIGIADJUNTOS.ElementAt(i).DgadId };
+                    Sincro sincro = new Sincro { Type = (int)SincroType.Attachemnt, Serialized = info.TDIGIADJUNTOS.ElementAt(i).Base64, NameDocumento = info.TDIGIADJUNTOS.ElementAt(i).DgadNombre, IdDocumento = (int)data.TDIGIADJUNTOS.ElementAt(i).DgadId };
                     // The record is added both to the in-memory list, so this run sends it, and to
                     // SQLite, so it survives a crash.
                     pending.Add(sincro);
@@ -383,7 +383,7 @@ namespace Ralsaren.Domain.UseCase
                 {
                     if (info.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).Base64 != null && info.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).DgadId == null)
                     {
-                        Sincro sincro = new Sincro { Type = (int)SincroType.Attachemnt, Serialized = info.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).Base64, NameDocumento = info.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).DgadNombre, IdDocumento = (long)data.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).DgadId };
+                        Sincro sincro = new Sincro { Type = (int)SincroType.Attachemnt, Serialized = info.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).Base64, NameDocumento = info.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).DgadNombre, IdDocumento = (int)data.TDIGIINSPECCIONES.ElementAt(k).TDIGIADJUNTOS.ElementAt(j).DgadId };
                         pending.Add(sincro);
                         sqliteRepository.AddItem(sincro);
                     }
@@ -401,7 +401,7 @@ namespace Ralsaren.Domain.UseCase
             {
                 if (info.TDIGIADJUNTOS.ElementAt(i).Base64 != null && info.TDIGIADJUNTOS.ElementAt(i).DgadId == null)
                 {
-                    Sincro sincro = new Sincro { Type = (int)SincroType.Attachemnt, Serialized = info.TDIGIADJUNTOS.ElementAt(i).Base64, NameDocumento = info.TDIGIADJUNTOS.ElementAt(i).DgadNombre, IdDocumento = (long)data.TDIGIADJUNTOS.ElementAt(i).DgadId.Value, CodPlanta = info.CodPlanta};
+                    Sincro sincro = new Sincro { Type = (int)SincroType.Attachemnt, Serialized = info.TDIGIADJUNTOS.ElementAt(i).Base64, NameDocumento = info.TDIGIADJUNTOS.ElementAt(i).DgadNombre, IdDocumento = (int)data.TDIGIADJUNTOS.ElementAt(i).DgadId.Value, CodPlanta = info.CodPlanta};
                     pending.Add(sincro);
                     sqliteRepository.AddItem(sincro);
                 }

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Domain.Services;
 using Messenger;
 using Microsoft.AppCenter.Crashes;
-using ServiceLocator;
+using Splat;
 using Ralsaren.Domain.Repository;
 using Ralsaren.Domain.Messages;
 using Ralsaren.Domain.Model;

@@ -4,7 +4,7 @@ using Ralsaren.Presentation.Navigation;
 using Android.Content;
 using Droid.Navigation;
 using Presentation.Navigation.Base;
-using ServiceLocator;
+using Splat;
 
 
 namespace Ralsaren.Droid.Navigation

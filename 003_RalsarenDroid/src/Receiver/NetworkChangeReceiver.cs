@@ -2,7 +2,7 @@ using Android.Content;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Services;
 using Ralsaren.Domain.UseCase;
-using ServiceLocator;
+using Splat;
 using Java.Lang;
 using Microsoft.AppCenter.Crashes;
 using Android.Runtime;

@@ -10,7 +10,7 @@ using Ralsaren.Presentation;
 using Android.App;
 using Android.Content;
 using Microsoft.Identity.Client;
-using ServiceLocator;
+using Splat;
 using Android.Webkit;
 using Android.OS;
 using Android.Provider;

@@ -14,7 +14,7 @@ using Android.Widget;
 
 using Java.IO;
 
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Droid.Services
 {

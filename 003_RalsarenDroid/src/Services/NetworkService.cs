@@ -4,7 +4,7 @@ using Android.Content;
 using Ralsaren.Domain.Services;
 using Android.Net;
 using Ralsaren.Domain.Model;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Droid.Services
 {

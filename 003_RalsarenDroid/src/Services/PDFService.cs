@@ -17,7 +17,7 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.pdf.draw;
 using Newtonsoft.Json;
-using ServiceLocator;
+using Splat;
 using Image = iTextSharp.text.Image;
 using Activity = Android.App.Activity;
 using Rectangle = iTextSharp.text.Rectangle;
@@ -52,14 +52,14 @@ namespace Ralsaren.Droid.Services
         /// </summary>
         public PDFService()
         {
-            getTiposPacaUseCase = ServiceLocator.Locator.Current.GetService<GetTiposPacaUseCase>();
-            getGruposCultivoUseCase = ServiceLocator.Locator.Current.GetService<GetGruposCultivoUseCase>();
-            getCultivosUseCase = ServiceLocator.Locator.Current.GetService<GetCultivosUseCase>();
-            getPropietariosUseCase = ServiceLocator.Locator.Current.GetService<GetPropietariosUseCase>();
-            getUsuariosUseCase = ServiceLocator.Locator.Current.GetService<GetUsuariosUseCase>();
-            getVendedoresUseCase = ServiceLocator.Locator.Current.GetService<GetVendedoresUseCase>();
-            getEmpacadoresUseCase = ServiceLocator.Locator.Current.GetService<GetEmpacadoresUseCase>();
-            getLocalizationUseCase = ServiceLocator.Locator.Current.GetService<GetLocalizationUseCase>();
+            getTiposPacaUseCase = Splat.Locator.Current.GetService<GetTiposPacaUseCase>();
+            getGruposCultivoUseCase = Splat.Locator.Current.GetService<GetGruposCultivoUseCase>();
+            getCultivosUseCase = Splat.Locator.Current.GetService<GetCultivosUseCase>();
+            getPropietariosUseCase = Splat.Locator.Current.GetService<GetPropietariosUseCase>();
+            getUsuariosUseCase = Splat.Locator.Current.GetService<GetUsuariosUseCase>();
+            getVendedoresUseCase = Splat.Locator.Current.GetService<GetVendedoresUseCase>();
+            getEmpacadoresUseCase = Splat.Locator.Current.GetService<GetEmpacadoresUseCase>();
+            getLocalizationUseCase = Splat.Locator.Current.GetService<GetLocalizationUseCase>();
         }
 
         public string GenerateStorePDFBase64(Pajera store)

@@ -4,7 +4,7 @@ using iTextSharp.text.pdf;
 using Microsoft.AppCenter.Crashes;
 using Plugin.BxlMpXamarinSDK;
 using Plugin.BxlMpXamarinSDK.Abstractions;
-using ServiceLocator;
+using Splat;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -63,7 +63,7 @@ namespace Ralsaren.Droid.Services
         /// </summary>
         public async Task SetConnection(string address)
         {
-            ServiceLocator.Locator.Current.GetService<Activity>().RunOnUiThread(async () =>
+            Splat.Locator.Current.GetService<Activity>().RunOnUiThread(async () =>
             {
 
                 // Recoger los datos de conexión
@@ -84,7 +84,7 @@ namespace Ralsaren.Droid.Services
         public async Task Print(TrasiegoInfo info)
         {
             var _taskCompletion = new TaskCompletionSource<bool>(); 
-            ServiceLocator.Locator.Current.GetService<Activity>().RunOnUiThread(async () =>
+            Splat.Locator.Current.GetService<Activity>().RunOnUiThread(async () =>
             {
                 try
                 {
@@ -407,7 +407,7 @@ namespace Ralsaren.Droid.Services
         public async Task Print(string filePath)
         {
             var _taskCompletion = new TaskCompletionSource<bool>();
-            ServiceLocator.Locator.Current.GetService<Activity>().RunOnUiThread(async () =>
+            Splat.Locator.Current.GetService<Activity>().RunOnUiThread(async () =>
             {
                 //Abrimos la conexión
                 MPosControllerDevices device = await OpenPrinterService(_connectionInfo);

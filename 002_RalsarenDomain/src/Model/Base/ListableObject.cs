@@ -3,8 +3,8 @@ namespace Ralsaren.Domain.Model.Base
     /// <summary>
     /// Any record shown in a pick list supplies its own display text here.
     /// </summary>
-    public interface ListableObject
+    public abstract class ListableObject
     {
-        string GetListText();
+        public abstract string GetListText();
     }
 }

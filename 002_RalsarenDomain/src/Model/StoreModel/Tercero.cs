@@ -78,7 +78,7 @@ namespace Ralsaren.Domain.Model.StoreModel
         /// </summary>
         public int Id { get; set; }
 
-        public string GetListText()
+        public override string GetListText()
         {
             return TERC_NOMBRE;
         }

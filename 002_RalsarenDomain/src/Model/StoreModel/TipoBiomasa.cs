@@ -10,7 +10,7 @@ namespace Ralsaren.Domain.Model.StoreModel
         public int TipoBiomasaCod { get; set; }
         public string TipoBiomasaNombre { get; set; }
 
-        public string GetListText()
+        public override string GetListText()
         {
             return TipoBiomasaNombre;
         }

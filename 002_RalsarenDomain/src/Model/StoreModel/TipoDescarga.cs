@@ -10,7 +10,7 @@ namespace Ralsaren.Domain.Model.StoreModel
         public string Nombre { get; set; }
         public bool? IsNave { get; set; }
 
-        public string GetListText()
+        public override string GetListText()
         {
             return Nombre;
         }

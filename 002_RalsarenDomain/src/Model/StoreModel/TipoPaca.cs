@@ -11,7 +11,7 @@ namespace Ralsaren.Domain.Model.StoreModel
         public int TipoPacaNombre { get; set; }
         public int Orden { get; set; }
 
-        public string GetListText()
+        public override string GetListText()
         {
             // A value of -1 marks "no size" and shows as an empty entry rather than "-1".
             if (TipoPacaNombre == -1)

@@ -10,7 +10,7 @@ namespace Ralsaren.Domain.Model.StoreModel
         public string UsuarioAlias { get; set; }
         public string UsuarioNom { get; set; }
 
-        public string GetListText()
+        public override string GetListText()
         {
             return UsuarioNom;
         }

@@ -15,7 +15,7 @@ namespace Ralsaren.Domain.Model.StoreModel
 
         public string NombreTercero { get; set; }
 
-        public string GetListText()
+        public override string GetListText()
         {
             return NombreTercero;
         }

@@ -21,7 +21,7 @@ using Ralsaren.Domain.Model;
 using Ralsaren.Domain;
 using Ralsaren.Domain.UseCase;
 using Ralsaren.Droid.UI.Controls;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Droid.UI.Features.Inspection
 {

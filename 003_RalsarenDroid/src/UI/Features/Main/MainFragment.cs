@@ -36,7 +36,7 @@ using Droid.UI;
 using Droid.Utils;
 using Messenger;
 using Presentation.UI.Base;
-using ServiceLocator;
+using Splat;
 using Debug = System.Diagnostics.Debug;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using FragmentTransaction = AndroidX.Fragment.App.FragmentTransaction;

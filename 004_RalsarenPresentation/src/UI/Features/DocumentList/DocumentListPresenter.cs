@@ -2,7 +2,7 @@ using Ralsaren.Domain.Model;
 using Ralsaren.Domain.UseCase;
 using Ralsaren.Presentation.Navigation;
 using Presentation.UI.Base;
-using ServiceLocator;
+using Splat;
 using System.Linq;
 using System.Threading.Tasks;
 

@@ -12,7 +12,7 @@ using Ralsaren.Presentation.Navigation;
 using CoordinateSharp;
 using Newtonsoft.Json;
 using Presentation.UI.Base;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Presentation.UI.Features.Inspection
 {

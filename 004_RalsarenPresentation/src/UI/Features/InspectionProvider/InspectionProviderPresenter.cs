@@ -7,7 +7,7 @@ using Ralsaren.Domain.UseCase;
 using System.Collections.Generic;
 using Ralsaren.Presentation.Navigation;
 using CoordinateSharp;
-using ServiceLocator;
+using Splat;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain;

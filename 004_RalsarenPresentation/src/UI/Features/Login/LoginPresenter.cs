@@ -6,7 +6,7 @@ using Ralsaren.Domain.Model;
 using Ralsaren.Domain.UseCase;
 using Ralsaren.Presentation.Navigation;
 using Newtonsoft.Json;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Presentation.UI.Features.Login
 {

@@ -15,7 +15,7 @@ using Ralsaren.Domain.Model.StoreModel;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using static Ralsaren.Domain.DomainConstants;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Presentation.UI.Features.Main
 {

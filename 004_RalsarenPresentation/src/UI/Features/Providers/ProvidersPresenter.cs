@@ -6,7 +6,7 @@ using System.Globalization;
 using Ralsaren.Domain.Utils;
 using Presentation.UI.Base;
 using Ralsaren.Presentation.Navigation;
-using ServiceLocator;
+using Splat;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain;
 using Ralsaren.Domain.UseCase;

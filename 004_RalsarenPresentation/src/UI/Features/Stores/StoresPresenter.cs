@@ -9,7 +9,7 @@ using Ralsaren.Presentation.Navigation;
 using Ralsaren.Presentation.UI.Features.Main;
 using Messenger;
 using Presentation.UI.Base;
-using ServiceLocator;
+using Splat;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -9,7 +9,7 @@ using Ralsaren.Domain.Services;
 using Ralsaren.Domain.UseCase;
 using Ralsaren.Presentation.Navigation;
 using Presentation.UI.Base;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Presentation.UI.Features.Trasiegos
 {

@@ -13,7 +13,7 @@ using Ralsaren.Presentation.Navigation;
 using Ralsaren.Presentation.UI.Features.Main;
 using Messenger;
 using Presentation.UI.Base;
-using ServiceLocator;
+using Splat;
 
 namespace Ralsaren.Presentation.UI.Features.TrasiegosList
 {

@@ -1,5 +1,5 @@
 using Ralsaren.Domain.Services;
-using ServiceLocator;
+using Splat;
 using SQLite;
 
 namespace Ralsaren.Data.Repository.Base
