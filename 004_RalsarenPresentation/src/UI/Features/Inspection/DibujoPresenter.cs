@@ -1,10 +1,8 @@
 using Ralsaren.Presentation.Navigation;
 using Presentation.UI.Base;
 using Ralsaren.Domain.Model;
-using Ralsaren.Domain.Model.Mock;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain;
-using Ralsaren.Domain.Model.Common;
 
 namespace Ralsaren.Presentation.UI.Features.Inspection
 {

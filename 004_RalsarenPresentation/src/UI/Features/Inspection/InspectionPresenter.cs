@@ -188,7 +188,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         info.Date = DateTime.ParseExact(adj.DgadFechaCreacion, DomainConstants.DateFormat, CultureInfo.InvariantCulture);
                         switch (info.Type)
                         {
-                            case AdjuntoInfo.AdjuntoType.Picture:
+                            case AdjuntoInfo.AdjuntoType.Foto:
                                 info.Extension = "jpg";
                                 break;
                             case AdjuntoInfo.AdjuntoType.Video:
@@ -197,7 +197,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                             case AdjuntoInfo.AdjuntoType.Audio:
                                 info.Extension = "wav";
                                 break;
-                            case AdjuntoInfo.AdjuntoType.Document:
+                            case AdjuntoInfo.AdjuntoType.Doc:
                                 // A document whose MIME type is neither PDF nor Word keeps a null
                                 // Extension.
                                 switch (adj.DgadMimetype)
@@ -210,7 +210,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                                         break;
                                 }
                                 break;
-                            case AdjuntoInfo.AdjuntoType.Draft:
+                            case AdjuntoInfo.AdjuntoType.Dibujo:
                                 info.Extension = "jpg";
                                 info.Text = adj.DgadTexto;
                                 // Drawings carry their calculator rows as JSON in DgadCalculadora.
@@ -243,7 +243,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                     info.Date = DateTime.ParseExact(adj.DgadFechaCreacion, DomainConstants.DateFormat, CultureInfo.InvariantCulture);
                     switch (info.Type)
                     {
-                        case AdjuntoInfo.AdjuntoType.Picture:
+                        case AdjuntoInfo.AdjuntoType.Foto:
                             info.Extension = "jpg";
                             break;
                         case AdjuntoInfo.AdjuntoType.Video:
@@ -252,7 +252,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         case AdjuntoInfo.AdjuntoType.Audio:
                             info.Extension = "wav";
                             break;
-                        case AdjuntoInfo.AdjuntoType.Document:
+                        case AdjuntoInfo.AdjuntoType.Doc:
                             switch (adj.DgadMimetype)
                             {
                                 case "application/pdf":
@@ -265,7 +265,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                             break;
                         // The Authorization type is mapped only in this stack-level loop. The
                         // inspection loop above has no case for it.
-                        case AdjuntoInfo.AdjuntoType.Authorization:
+                        case AdjuntoInfo.AdjuntoType.Autorizacion:
                             switch (adj.DgadMimetype)
                             {
                                 case "application/pdf":
@@ -273,7 +273,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                                     break;
                             }
                             break;
-                        case AdjuntoInfo.AdjuntoType.Draft:
+                        case AdjuntoInfo.AdjuntoType.Dibujo:
                             info.Extension = "jpg";
                             info.Text = adj.DgadTexto;
                             info.Calc =
@@ -511,7 +511,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                 adj.Adjunto.MarkAsDelete = adj.MarkAsDelete;
                 switch (adj.Type)
                 {
-                    case AdjuntoInfo.AdjuntoType.Picture:
+                    case AdjuntoInfo.AdjuntoType.Foto:
                         adj.Adjunto.DgadMimetype = "image/jpg";
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
@@ -523,7 +523,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         adj.Adjunto.DgadMimetype = "audio/wav";
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.Document:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         switch (adj.Extension)
                         {
                             case "pdf":
@@ -540,7 +540,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         }
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.Authorization:
+                    case AdjuntoInfo.AdjuntoType.Autorizacion:
                         switch (adj.Extension)
                         {
                             case "pdf":
@@ -549,7 +549,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         }
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.Draft:
+                    case AdjuntoInfo.AdjuntoType.Dibujo:
                         adj.Adjunto.DgadMimetype = "image/jpg";
                         adj.Adjunto.DgadTexto = adj.Text;
                         adj.Adjunto.DgadCalculadora = JsonConvert.SerializeObject(adj.Calc);
@@ -570,7 +570,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
             Adjunto adj = new Adjunto
             {
                 DgadFechaCreacion = DateTime.Now.ToString(DomainConstants.DateFormat, CultureInfo.InvariantCulture),
-                DgadTipo = (int)AdjuntoInfo.AdjuntoType.DataSheet,
+                DgadTipo = (int)AdjuntoInfo.AdjuntoType.Ficha,
                 DgadNombre = fileName + "." + extension,
                 DgadMimetype = "application/pdf",
                 Base64 = ""
@@ -598,7 +598,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                 adj.Adjunto.DgadNombre = adj.Name + "." + adj.Extension;
                 switch (adj.Type)
                 {
-                    case AdjuntoInfo.AdjuntoType.Picture:
+                    case AdjuntoInfo.AdjuntoType.Foto:
                         adj.Adjunto.DgadMimetype = "image/jpg";
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
@@ -610,7 +610,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         adj.Adjunto.DgadMimetype = "audio/wav";
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.Document:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         switch (adj.Extension)
                         {
                             case "pdf":
@@ -625,7 +625,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         }
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.Authorization:
+                    case AdjuntoInfo.AdjuntoType.Autorizacion:
                         switch (adj.Extension)
                         {
                             case "pdf":
@@ -634,7 +634,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         }
                         adj.Adjunto.Base64 = adj.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.Draft:
+                    case AdjuntoInfo.AdjuntoType.Dibujo:
                         adj.Adjunto.DgadMimetype = "image/jpg";
                         adj.Adjunto.DgadTexto = adj.Text;
                         adj.Adjunto.DgadCalculadora = JsonConvert.SerializeObject(adj.Calc);
@@ -684,11 +684,11 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
         {
             // A file already on the device is shared directly. Drawings always go through the path
             // below, because they must be reopened in the editor.
-            if (View.FileExist(adjunto) && adjunto.Type != AdjuntoInfo.AdjuntoType.Draft)
+            if (View.FileExist(adjunto) && adjunto.Type != AdjuntoInfo.AdjuntoType.Dibujo)
             {
                 switch (adjunto.Type)
                 {
-                    case AdjuntoInfo.AdjuntoType.Picture:
+                    case AdjuntoInfo.AdjuntoType.Foto:
                         View.SharePhoto(adjunto);
                         break;
                     case AdjuntoInfo.AdjuntoType.Video:
@@ -697,16 +697,16 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                     case AdjuntoInfo.AdjuntoType.Audio:
                         View.ShareAudio(adjunto);
                         break;
-                    case AdjuntoInfo.AdjuntoType.Document:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         View.ShareDoc(adjunto);
                         break;
-                    case AdjuntoInfo.AdjuntoType.DataSheet:
+                    case AdjuntoInfo.AdjuntoType.Ficha:
                         View.ShareDoc(adjunto);
                         break;
                 }
                 return;
             }
-            if (View.FileExist(adjunto) && adjunto.Type == AdjuntoInfo.AdjuntoType.Draft)
+            if (View.FileExist(adjunto) && adjunto.Type == AdjuntoInfo.AdjuntoType.Dibujo)
             {
                 // A drawing cached on the device is read back, so it is not downloaded again.
                 string base64 = View.ReadFile(adjunto);
@@ -731,7 +731,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                 // types show the error and stop.
                 if (response.ErrorCode > 0)
                 {
-                    if (adjunto.Type != AdjuntoInfo.AdjuntoType.Draft)
+                    if (adjunto.Type != AdjuntoInfo.AdjuntoType.Dibujo)
                     {
                         View.ShowDialog(response.Message, "msg_ok", null);
                         return;
@@ -745,7 +745,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
 
             switch (adjunto.Type)
             {
-                case AdjuntoInfo.AdjuntoType.Picture:
+                case AdjuntoInfo.AdjuntoType.Foto:
                     View.SaveFile(adjunto);
                     View.SharePhoto(adjunto);
                     break;
@@ -757,15 +757,15 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                     View.SaveFile(adjunto);
                     View.ShareAudio(adjunto);
                     break;
-                case AdjuntoInfo.AdjuntoType.Document:
+                case AdjuntoInfo.AdjuntoType.Doc:
                     View.SaveFile(adjunto);
                     View.ShareDoc(adjunto);
                     break;
-                case AdjuntoInfo.AdjuntoType.DataSheet:
+                case AdjuntoInfo.AdjuntoType.Ficha:
                     View.SaveFile(adjunto);
                     View.ShareDoc(adjunto);
                     break;
-                case AdjuntoInfo.AdjuntoType.Draft:
+                case AdjuntoInfo.AdjuntoType.Dibujo:
                     // A drawing is written to disk only when content exists.
                     if (adjunto.Base64 != null)
                         View.SaveFile(adjunto);
@@ -917,7 +917,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
             AdjuntoInfo adjunto = null;
             switch (type)
             {
-                case AdjuntoInfo.AdjuntoType.Picture:
+                case AdjuntoInfo.AdjuntoType.Foto:
                     string temp = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + "_Foto";
                     if (fromHistoric)
                     {
@@ -946,7 +946,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         Id = DateTime.Now.Ticks.ToString() ?? "",
                         Name = temp,
                         Date = DateTime.Now,
-                        Type = AdjuntoInfo.AdjuntoType.Picture,
+                        Type = AdjuntoInfo.AdjuntoType.Foto,
                         Base64 = base64,
                         Extension = "jpg"
                     };
@@ -975,13 +975,13 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                     break;
                 // A document's extension comes from the caller. A null name leaves only the
                 // timestamp and "_".
-                case AdjuntoInfo.AdjuntoType.Document:
+                case AdjuntoInfo.AdjuntoType.Doc:
                     adjunto = new AdjuntoInfo()
                     {
                         Id = DateTime.Now.Ticks.ToString() ?? "",
                         Name = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + "_" + name,
                         Date = DateTime.Now,
-                        Type = AdjuntoInfo.AdjuntoType.Document,
+                        Type = AdjuntoInfo.AdjuntoType.Doc,
                         Base64 = base64,
                         Extension = extension,
                     };
@@ -1011,7 +1011,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
             adjunto.Name = "Dibujo_" + DateTime.Now.Ticks.ToString();
             adjunto.Date = DateTime.Now;
             adjunto.Extension = "jpg";
-            adjunto.Type = AdjuntoInfo.AdjuntoType.Draft;
+            adjunto.Type = AdjuntoInfo.AdjuntoType.Dibujo;
 
             if (fromHistoric)
             {
@@ -1039,12 +1039,12 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                 Id = DateTime.Now.Ticks.ToString() ?? "",
                 Name = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + "_" + name,
                 Date = DateTime.Now,
-                Type = AdjuntoInfo.AdjuntoType.Document,
+                Type = AdjuntoInfo.AdjuntoType.Doc,
                 Base64 = base64,
                 Extension = extenxion
             };
             if (extenxion.Equals("jpg"))
-                adjunto.Type = AdjuntoInfo.AdjuntoType.Picture;
+                adjunto.Type = AdjuntoInfo.AdjuntoType.Foto;
             autorizaciones.Add(adjunto);
             View.ShowAutorizaciones(autorizaciones);
         }

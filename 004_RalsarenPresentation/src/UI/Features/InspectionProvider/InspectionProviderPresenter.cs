@@ -11,7 +11,6 @@ using Splat;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain;
-using Ralsaren.Domain.Model.Common;
 using System.Globalization;
 using Presentation.UI.Common;
 
@@ -131,7 +130,7 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                         case AdjuntoInfo.AdjuntoType.Foto:
                             info.Extension = "jpg";
                             break;
-                        case AdjuntoInfo.AdjuntoType.Documento:
+                        case AdjuntoInfo.AdjuntoType.Doc:
                             switch (adj.DgadMimetype)
                             {
                                 case "application/pdf":
@@ -267,7 +266,7 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                     case AdjuntoInfo.AdjuntoType.Foto:
                         View.SharePhoto(attached);
                         break;
-                    case AdjuntoInfo.AdjuntoType.Documento:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         View.ShareDoc(attached);
                         break;
                     default:
@@ -305,7 +304,7 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                     View.SaveFile(attached);
                     View.SharePhoto(attached);
                     break;
-                case AdjuntoInfo.AdjuntoType.Documento:
+                case AdjuntoInfo.AdjuntoType.Doc:
                     View.SaveFile(attached);
                     View.ShareDoc(attached);
                     break;
@@ -321,7 +320,7 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                 Id = DateTime.Now.Ticks.ToString(),
                 Name = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + "_" + name,
                 Date = DateTime.Now,
-                Type = AdjuntoInfo.AdjuntoType.Documento,
+                Type = AdjuntoInfo.AdjuntoType.Doc,
                 Base64 = base64,
                 Extension = extension
             };
@@ -432,7 +431,7 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                         attach.Adjunto.DgadMimetype = "image/jpg";
                         attach.Adjunto.Base64 = attach.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.Documento:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         var extension = attach.Extension;
                         switch (extension)
                         {
@@ -505,13 +504,13 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                         Extension = "wav"
                     };
                     break;
-                case AdjuntoInfo.AdjuntoType.Documento:
+                case AdjuntoInfo.AdjuntoType.Doc:
                     newattached = new AdjuntoInfo
                     {
                         Id = DateTime.Now.Ticks.ToString(),
                         Name = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + "_" + name,
                         Date = DateTime.Now,
-                        Type = AdjuntoInfo.AdjuntoType.Documento,
+                        Type = AdjuntoInfo.AdjuntoType.Doc,
                         Base64 = base64,
                         Extension = extension
                     };

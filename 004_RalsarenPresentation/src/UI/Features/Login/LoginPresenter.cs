@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Domain.Services;
 using Presentation.UI.Base;
+using Ralsaren.Domain;
 using Ralsaren.Domain.Model.Base;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.UseCase;
@@ -20,10 +21,10 @@ namespace Ralsaren.Presentation.UI.Features.Login
         GetProileUseCase getProfileUseCase;
         readonly ISettingsService settingsService;
 
-        const string LAST_USER = "LastUser";
-        const string LAST_USER_INFO = "LastUserInfo";
-        const string LAST_SESSION = "LastSession";
-        const string LAST_DATE = "LastDate";
+        const string LAST_USER = DomainConstants.LastUser;
+        const string LAST_USER_INFO = DomainConstants.LastUserInfo;
+        const string LAST_SESSION = DomainConstants.LastSession;
+        const string LAST_DATE = DomainConstants.LastDate;
         string oldUser;
 
         public LoginPresenter()

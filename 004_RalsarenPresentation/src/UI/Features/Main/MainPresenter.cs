@@ -263,7 +263,7 @@ namespace Ralsaren.Presentation.UI.Features.Main
             // without its matching hide.
             View.ShowSicroLoading();
 
-            TaskGenericResponse response = await sincroPendingUseCase.Execute(silence: false,force: false);
+            TaskGenericResponse response = await sincroPendingUseCase.Execute(false, false);
 
             View.HideSincroLoading();
 
@@ -428,7 +428,7 @@ namespace Ralsaren.Presentation.UI.Features.Main
 
             stores = getStoresUseCase.Execute().ToList();
 
-            selectedStatus = StatusType.ALL;
+            selectedStatus = StatusType.All;
             View.SetStatus(selectedStatus);
 
             foreach (var s in stores)
@@ -481,7 +481,7 @@ namespace Ralsaren.Presentation.UI.Features.Main
                 if (s.PAJE_CODPROVINCIA != null && provincias.ContainsKey(s.PAJE_CODPAIS + s.PAJE_CODCCAA + s.PAJE_CODPROVINCIA))
                     s.ProvinciaName = provincias[s.PAJE_CODPAIS + s.PAJE_CODCCAA + s.PAJE_CODPROVINCIA].ProvinciaNom;
                 else
-                    s.PropietarioName = null;
+                    s.ProvinciaName = null;
 
                 if (s.PAJE_NIFTERCERO != null)
                 {
@@ -504,9 +504,9 @@ namespace Ralsaren.Presentation.UI.Features.Main
             if (s.PAJE_FINALIZADA == null) s.PAJE_FINALIZADA = "N";
             if (s.PAJE_TRASPASADOBILLINGSON == null) s.PAJE_TRASPASADOBILLINGSON = "N";
             if (s.PAJE_FINALIZADA.Equals("S"))
-                s.Status = StatusType.DONE;
-            else if (s.PAJE_TRASPASADOBILLINGSON.Equals("S")) s.Status = StatusType.DOWLOANDEDSON;
-            else s.Status = StatusType.PENDINGSON;
+                s.Status = StatusType.Finish;
+            else if (s.PAJE_TRASPASADOBILLINGSON.Equals("S")) s.Status = StatusType.Active;
+            else s.Status = StatusType.Pending;
         }
 
         internal void HidePrintLoading()
@@ -526,7 +526,7 @@ namespace Ralsaren.Presentation.UI.Features.Main
         {
             selectedStatus = status;
             List<Pajera> pilstered = stores;
-            if (selectedStatus != Pajera.StatusType.ALL)
+            if (selectedStatus != Pajera.StatusType.All)
             {
                 pilstered = stores.Where(x => x.Status == selectedStatus).ToList();
             }

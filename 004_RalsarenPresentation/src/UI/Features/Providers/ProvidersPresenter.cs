@@ -258,6 +258,8 @@ namespace Ralsaren.Presentation.UI.Features.Providers
 
         private void FilterProviders()
         {
+            // Starts from the full list each time, so a cleared search restores every item.
+            filtered = providers;
             // A blank or whitespace-only search keeps every item.
             if (filterSearch.Trim().Length > 0)
                 filtered = filtered.Where(x => x.PROV_NOMBREPAJERA.IgnoreContains(filterSearch));

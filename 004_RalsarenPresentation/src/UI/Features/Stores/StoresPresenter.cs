@@ -33,8 +33,8 @@ namespace Ralsaren.Presentation.UI.Features.Stores
         private MessengerSubscriptionToken searchToken;
         private MessengerSubscriptionToken refreshToken;
 
-        private Domain.Model.Pajera.Plants selectedPlant = Domain.Model.Pajera.Plants.NONE;
-        private Domain.Model.Pajera.StatusType selectedStatus = Domain.Model.Pajera.StatusType.NONE;
+        private Domain.Model.Pajera.Plants selectedPlant = Domain.Model.Pajera.Plants.NULL;
+        private Domain.Model.Pajera.StatusType selectedStatus = Domain.Model.Pajera.StatusType.All;
         private OrderOption selectedOrderOption = OrderOption.Almacen;
         private OrderType selectedOrderType = OrderType.Descending;
         private string filterSearch = "";
@@ -51,14 +51,14 @@ namespace Ralsaren.Presentation.UI.Features.Stores
 
         public StoresPresenter()
         {
-            messenger = ServiceLocator.Locator.Current.GetService<IMessenger>();
-            getStoresUseCase = ServiceLocator.Locator.Current.GetService<GetStoresUseCase>();
-            getStoresByIDUseCase = ServiceLocator.Locator.Current.GetService<GetStoresByIDUseCase>();
-            getPlantasUseCase = ServiceLocator.Locator.Current.GetService<GetPlantasUseCase>();
-            generateStorePDFUseCase = ServiceLocator.Locator.Current.GetService<GeneratePDFUseCase>();
-            getLocalizationUseCase = ServiceLocator.Locator.Current.GetService<GetLocalizationUseCase>();
-            getCampaniasUseCase = ServiceLocator.Locator.Current.GetService<GetCampaniasUseCase>();
-            getAdjuntoUseCase = ServiceLocator.Locator.Current.GetService<GetAdjuntoUseCase>();
+            messenger = Locator.Current.GetService<IMessenger>();
+            getStoresUseCase = Locator.Current.GetService<GetStoresUseCase>();
+            getStoresByIDUseCase = Locator.Current.GetService<GetStoresByIDUseCase>();
+            getPlantasUseCase = Locator.Current.GetService<GetPlantasUseCase>();
+            generateStorePDFUseCase = Locator.Current.GetService<GeneratePDFUseCase>();
+            getLocalizationUseCase = Locator.Current.GetService<GetLocalizationUseCase>();
+            getCampaniasUseCase = Locator.Current.GetService<GetCampaniasUseCase>();
+            getAdjuntoUseCase = Locator.Current.GetService<GetAdjuntoUseCase>();
         }
 
         public enum OrderOption
@@ -170,28 +170,28 @@ namespace Ralsaren.Presentation.UI.Features.Stores
                 View.ShowDialog("Algunos almacenes no se han podido cargar: " + errorPajeras, "msg_ok", null);
             // A plant already chosen in the session takes priority. Enum.Parse ignores case here,
             // and it throws if the session plant code has no matching Plants value.
-            if (ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant != null)
+            if (Locator.Current.GetService<AppSession>().SelectedPlant != null)
             {
-                selectedPlant = (Domain.Model.Pajera.Plants)Enum.Parse(typeof(Domain.Model.Pajera.Plants), ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant.PlantaCod, true);
+                selectedPlant = (Domain.Model.Pajera.Plants)Enum.Parse(typeof(Domain.Model.Pajera.Plants), Locator.Current.GetService<AppSession>().SelectedPlant.PlantaCod, true);
             }
             else
             {
                 // With no session plant and none picked yet, the first plant in the order Brivie,
                 // Miajadas, Biosan that has both stores and a master-data entry is chosen. If none
                 // qualifies, Brivie is the fallback.
-                if (selectedPlant == Domain.Model.Pajera.Plants.NONE)
+                if (selectedPlant == Domain.Model.Pajera.Plants.NULL)
                 {
                     // These code strings must match the PlantaCod values in master data; elsewhere
                     // plants are matched with Plants.ToString(), which is case-sensitive in
                     // Equals.
-                    if (stores.Where(x => x.Plant == Domain.Model.Pajera.Plants.Brivie).Count() > 0 && plants.Where(x => x.PlantaCod.Equals("BRIVIE")).Count() > 0)
-                        selectedPlant = Domain.Model.Pajera.Plants.Brivie;
-                    else if (stores.Where(x => x.Plant == Domain.Model.Pajera.Plants.Miajadas).Count() > 0 && plants.Where(x => x.PlantaCod.Equals("MIAJAD")).Count() > 0)
-                        selectedPlant = Domain.Model.Pajera.Plants.Miajadas;
-                    else if (stores.Where(x => x.Plant == Domain.Model.Pajera.Plants.Biosan).Count() > 0 && plants.Where(x => x.PlantaCod.Equals("BIOSAN")).Count() > 0)
-                        selectedPlant = Domain.Model.Pajera.Plants.Biosan;
+                    if (stores.Where(x => x.Plant == Domain.Model.Pajera.Plants.BRIVIE).Count() > 0 && plants.Where(x => x.PlantaCod.Equals("BRIVIE")).Count() > 0)
+                        selectedPlant = Domain.Model.Pajera.Plants.BRIVIE;
+                    else if (stores.Where(x => x.Plant == Domain.Model.Pajera.Plants.MIAJAD).Count() > 0 && plants.Where(x => x.PlantaCod.Equals("MIAJAD")).Count() > 0)
+                        selectedPlant = Domain.Model.Pajera.Plants.MIAJAD;
+                    else if (stores.Where(x => x.Plant == Domain.Model.Pajera.Plants.BIOSAN).Count() > 0 && plants.Where(x => x.PlantaCod.Equals("BIOSAN")).Count() > 0)
+                        selectedPlant = Domain.Model.Pajera.Plants.BIOSAN;
                     else
-                        selectedPlant = Domain.Model.Pajera.Plants.Brivie;
+                        selectedPlant = Domain.Model.Pajera.Plants.BRIVIE;
                 }
             }
             View.SetPlant(selectedPlant);
@@ -246,11 +246,11 @@ namespace Ralsaren.Presentation.UI.Features.Stores
                 // A finished store is shown as Finished even if it was also passed to billing,
                 // because that flag is only checked when the store is not finished.
                 if (store.PAJE_FINALIZADA.Equals("S"))
-                    store.Status = Domain.Model.Pajera.StatusType.Finished;
+                    store.Status = Domain.Model.Pajera.StatusType.Finish;
                 else if (store.PAJE_TRASPASADOBILLINGSON.Equals("S"))
-                    store.Status = Domain.Model.Pajera.StatusType.Closed;
+                    store.Status = Domain.Model.Pajera.StatusType.Active;
                 else
-                    store.Status = Domain.Model.Pajera.StatusType.Open;
+                    store.Status = Domain.Model.Pajera.StatusType.Pending;
                 store.PlantInfo = plants.FirstOrDefault(x => x.PlantaCod.Equals(store.Plant.ToString()));
                 store.CalculePrevention();
                 // The lookup key is country, region, province and municipality codes run together
@@ -280,16 +280,16 @@ namespace Ralsaren.Presentation.UI.Features.Stores
         private void UpdateHeaders()
         {
             View.SetStoresInfo(
-                stores.Where(x => x.Plant == selectedPlant && x.Status == Domain.Model.Pajera.StatusType.Closed).Count(),
-                stores.Where(x => x.Plant == selectedPlant && x.Status == Domain.Model.Pajera.StatusType.Open).Count(),
-                stores.Where(x => x.Plant == selectedPlant && x.Status == Domain.Model.Pajera.StatusType.Finished).Count()
+                stores.Where(x => x.Plant == selectedPlant && x.Status == Domain.Model.Pajera.StatusType.Active).Count(),
+                stores.Where(x => x.Plant == selectedPlant && x.Status == Domain.Model.Pajera.StatusType.Pending).Count(),
+                stores.Where(x => x.Plant == selectedPlant && x.Status == Domain.Model.Pajera.StatusType.Finish).Count()
             );
         }
 
         public void PlantSelected(Domain.Model.Pajera.Plants plant)
         {
             selectedPlant = plant;
-            ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
+            Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
             UpdateHeaders();
             FilterStores();
         }
@@ -327,7 +327,7 @@ namespace Ralsaren.Presentation.UI.Features.Stores
             // ShowStore removes and re-adds items in stores, which changes what an enumeration of
             // filtered returns.
             filtered = stores.Where(x => x.Plant == selectedPlant);
-            if (selectedStatus != Domain.Model.Pajera.StatusType.NONE)
+            if (selectedStatus != Domain.Model.Pajera.StatusType.All)
             {
                 filtered = filtered.Where(x => x.Status == selectedStatus);
             }
@@ -446,10 +446,10 @@ namespace Ralsaren.Presentation.UI.Features.Stores
                 }
                 mLastClickTime = DateTime.Now.Ticks;
             }
-            ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
-            ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPajera = null;
+            Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
+            Locator.Current.GetService<AppSession>().SelectedPajera = null;
             // The session campaign is the first one with ActivasOn "S", or null if none.
-            ServiceLocator.Locator.Current.GetService<AppSession>().Campania = campanias.FirstOrDefault(x => x.ActivasOn.Equals("S"));
+            Locator.Current.GetService<AppSession>().Campania = campanias.FirstOrDefault(x => x.ActivasOn.Equals("S"));
             navigator.GoToInspection();
         }
 
@@ -495,11 +495,11 @@ namespace Ralsaren.Presentation.UI.Features.Stores
                 if (st.PAJE_TRASPASADOBILLINGSON == null)
                     st.PAJE_TRASPASADOBILLINGSON = "N";
                 if (st.PAJE_FINALIZADA.Equals("S"))
-                    st.Status = Domain.Model.Pajera.StatusType.Finished;
+                    st.Status = Domain.Model.Pajera.StatusType.Finish;
                 else if (st.PAJE_TRASPASADOBILLINGSON.Equals("S"))
-                    st.Status = Domain.Model.Pajera.StatusType.Closed;
+                    st.Status = Domain.Model.Pajera.StatusType.Active;
                 else
-                    st.Status = Domain.Model.Pajera.StatusType.Open;
+                    st.Status = Domain.Model.Pajera.StatusType.Pending;
                 st.PlantInfo = plants.FirstOrDefault(x => x.PlantaCod.Equals(st.Plant.ToString()));
                 st.CalculePrevention();
                 if (st.PAJE_CODMUNICIPIO.HasValue && municipios.ContainsKey(st.PAJE_CODPAIS + st.PAJE_CODCCAA + st.PAJE_CODPROVINCIA + st.PAJE_CODMUNICIPIO))
@@ -511,14 +511,14 @@ namespace Ralsaren.Presentation.UI.Features.Stores
                 else
                     st.ProvinciaName = null;
                 stores.Add(st);
-                ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
-                ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPajera = st;
+                Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
+                Locator.Current.GetService<AppSession>().SelectedPajera = st;
             }
             else
             {
                 // A store without a plant code is opened as it is, without fetching.
-                ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
-                ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPajera = store;
+                Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
+                Locator.Current.GetService<AppSession>().SelectedPajera = store;
             }
             navigator.GoToInspection();
         }

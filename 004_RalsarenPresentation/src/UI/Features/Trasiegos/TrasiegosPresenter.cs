@@ -69,18 +69,18 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
 
         public TrasiegosPresenter()
         {
-            getStoresUseCase = ServiceLocator.Locator.Current.GetService<GetStoresUseCase>();
-            getPlantasUseCase = ServiceLocator.Locator.Current.GetService<GetPlantasUseCase>();
-            getEmpresasUseCase = ServiceLocator.Locator.Current.GetService<GetEmpresasUseCase>();
-            getChofersUseCase = ServiceLocator.Locator.Current.GetService<GetChofersUseCase>();
-            getAlbaranUseCase = ServiceLocator.Locator.Current.GetService<GetAlbaranUseCase>();
-            getMatriculasUseCase = ServiceLocator.Locator.Current.GetService<GetMatriculasUseCase>();
-            getSitiosUseCase = ServiceLocator.Locator.Current.GetService<GetSitiosUseCase>();
-            getTiposBiomasaUseCase = ServiceLocator.Locator.Current.GetService<GetTiposBiomasaUseCase>();
-            getTiposPacaUseCase = ServiceLocator.Locator.Current.GetService<GetTiposPacaUseCase>();
-            getGruistasUseCase = ServiceLocator.Locator.Current.GetService<GetGruistasUseCase>();
-            getProcedenciasOrigenUseCase = ServiceLocator.Locator.Current.GetService<GetProcedenciasOrigenUseCase>();
-            saveTrasiegoUseCase = ServiceLocator.Locator.Current.GetService<SaveTrasiegoUseCase>();
+            getStoresUseCase = Locator.Current.GetService<GetStoresUseCase>();
+            getPlantasUseCase = Locator.Current.GetService<GetPlantasUseCase>();
+            getEmpresasUseCase = Locator.Current.GetService<GetEmpresasUseCase>();
+            getChofersUseCase = Locator.Current.GetService<GetChofersUseCase>();
+            getAlbaranUseCase = Locator.Current.GetService<GetAlbaranUseCase>();
+            getMatriculasUseCase = Locator.Current.GetService<GetMatriculasUseCase>();
+            getSitiosUseCase = Locator.Current.GetService<GetSitiosUseCase>();
+            getTiposBiomasaUseCase = Locator.Current.GetService<GetTiposBiomasaUseCase>();
+            getTiposPacaUseCase = Locator.Current.GetService<GetTiposPacaUseCase>();
+            getGruistasUseCase = Locator.Current.GetService<GetGruistasUseCase>();
+            getProcedenciasOrigenUseCase = Locator.Current.GetService<GetProcedenciasOrigenUseCase>();
+            saveTrasiegoUseCase = Locator.Current.GetService<SaveTrasiegoUseCase>();
             // Fixed list of discharge types. The first, blank entry leaves IsNave at its default.
             tiposDescarga = new List<TipoDescarga>{
                     new TipoDescarga(){
@@ -135,9 +135,9 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
             View.HideLoading();
             // The plant stored in the session takes precedence. Enum.Parse ignores case but throws
             // if PlantaCod is not a Plants name.
-            if (ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant != null)
+            if (Locator.Current.GetService<AppSession>().SelectedPlant != null)
             {
-                selectedPlant = (Plants)Enum.Parse(typeof(Plants), ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant.PlantaCod, true);
+                selectedPlant = (Plants)Enum.Parse(typeof(Plants), Locator.Current.GetService<AppSession>().SelectedPlant.PlantaCod, true);
             }
             else
             {
@@ -172,7 +172,7 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
             View.SetMasterData(plants, filterEmpresas, matriculas, filterChofers, tipoBiomasas, tiposPaca,
                 gruistas, filterOrigenes, filterSitios, tiposDescarga);
             // When this is non-null, SavePrintClicked only reprints and does not save.
-            selectedTrasiego = ServiceLocator.Locator.Current.GetService<AppSession>().SelectedTrasiego;
+            selectedTrasiego = Locator.Current.GetService<AppSession>().SelectedTrasiego;
             if (selectedTrasiego != null)
             {
                 // TipoTrasiego maps 1 to DESCARGA, 2 to CAMBIAR, 3 to RECOLOCAR and 4 to
@@ -218,7 +218,7 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
         {
             selectedPlant = plant;
             // FirstOrDefault gives null when no Planta has this code.
-            ServiceLocator.Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
+            Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
             var s = empresas.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
                 .ToList();
             s.Insert(0, new Empresa() { EmpresaCod = null, EmpresaNombre = " " });
@@ -302,7 +302,7 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
                 }
                 int errors = 0;
                 var print_error = false;
-                var printService = ServiceLocator.Locator.Current.GetService<IPrintService>();
+                var printService = Locator.Current.GetService<IPrintService>();
                 var list = await printService.GetDeviceList();
                 // With no printer in the device list, this counts as a print failure, so the user
                 // gets the continue, retry or cancel choice.
@@ -419,7 +419,7 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
             {
                 var errors = 0;
                 var print_error = false;
-                var printService = ServiceLocator.Locator.Current.GetService<IPrintService>();
+                var printService = Locator.Current.GetService<IPrintService>();
                 var list = await printService.GetDeviceList();
                 if (list.Count() > 0)
                 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ralsaren.Domain.Model;
-using Ralsaren.Domain.Model.Pajera;
+using static Ralsaren.Domain.Model.Pajera;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain.Services;
 using Ralsaren.Domain.Messages;
@@ -99,7 +99,7 @@ namespace Ralsaren.Presentation.UI.Features.TrasiegosList
             messenger = Locator.Current.GetService<IMessenger>();
             getTrasiegosUseCase = Locator.Current.GetService<GetTrasiegosUseCase>();
             getPlantasUseCase = Locator.Current.GetService<GetPlantasUseCase>();
-            selectedPlant = Plants.NONE;
+            selectedPlant = Plants.NULL;
             selectedTipoTrasiego = 0;
             selectedOrderOption = OrderOption.IdTicket;
             // The list opens sorted by note number, highest first.
@@ -209,7 +209,7 @@ namespace Ralsaren.Presentation.UI.Features.TrasiegosList
             else
             {
                 // Select first plant with albaranes
-                if (selectedPlant == Plants.NONE)
+                if (selectedPlant == Plants.NULL)
                 {
                     // Picks the first plant, in the fixed order BRIVIE, MIAJAD, BIOSAN, that has
                     // notes and is present in the plant list.
