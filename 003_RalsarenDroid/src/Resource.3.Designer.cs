@@ -1348,6 +1348,24 @@ namespace Ralsaren.Droid {
 			// aapt resource value: 0x7f1301be
 			public const int year = 2131624382;
 			
+			// aapt resource value: 0x7f0e01bf
+			public const int check_planta = 2131624383;
+			
+			// aapt resource value: 0x7f0e01c0
+			public const int empty = 2131624384;
+			
+			// aapt resource value: 0x7f0e01c1
+			public const int general_firma_valor = 2131624385;
+			
+			// aapt resource value: 0x7f0e01c2
+			public const int menu_logout = 2131624386;
+			
+			// aapt resource value: 0x7f0e01c3
+			public const int salesman_sign = 2131624387;
+			
+			// aapt resource value: 0x7f0e01c4
+			public const int parcela_not_found = 2131624388;
+			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

@@ -133,20 +133,20 @@ namespace Ralsaren.Droid.UI.Controls
                     case Operador.Sum:
                         
                         icon.SetImageResource(Resource.Mipmap.ic_sum_green);
-                        text.SetText(Resource.String.sum);
+                        text.SetText(Resource.String.operador_sum);
                         break;
                     case Operador.Substract:
                         
                         icon.SetImageResource(Resource.Mipmap.ic_substract_red);
-                        text.SetText(Resource.String.substract);
+                        text.SetText(Resource.String.operador_substract);
                         break;
                     case Operador.Multiply:
                         icon.SetImageResource(Resource.Mipmap.ic_multiply_azul);
-                        text.SetText(Resource.String.multiply);
+                        text.SetText(Resource.String.operador_multiply);
                         break;
                     case Operador.Nothing:
                         icon.SetImageResource(Resource.Mipmap.ic_none);
-                        text.SetText(Resource.String.nothing);
+                        text.SetText(Resource.String.operador_nothing);
                         break;
                 }
 

@@ -311,7 +311,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
         public void SetOnlyRead()
         {
             editMode = false;
-            textTitle.Text = this.Resources.GetString(Resource.String.dibujo_title_read);
+            textTitle.Text = this.Resources.GetString(Resource.String.dibujo_title_onlyread);
             buttonSave.Visibility = ViewStates.Invisible;
             lineTitle2.Visibility = ViewStates.Invisible;
 

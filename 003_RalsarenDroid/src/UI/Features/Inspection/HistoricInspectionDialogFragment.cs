@@ -204,7 +204,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             buttons.Visibility = ViewStates.Visible;
             buttonSaveHistoric.Visibility = ViewStates.Visible;
             buttonEditHistoric.Visibility = ViewStates.Gone;
-            titleAdjuntar.SetText(Resource.String.title_inspection_adjunto);
+            titleAdjuntar.SetText(Resource.String.docs_adjuntar);
             // The attachment list is rebuilt so that the items show their delete buttons now that
             // edit is true.
             SetAdjuntos(adjuntos);
@@ -216,7 +216,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             // "2021-03-05T14:07:00". Any other shape makes ParseExact throw before the view is
             // filled.
             var fecha = DateTime.ParseExact(inspeccion.INSP_FechaInspeccion, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
-            title.Text = string.Format(Context.GetString(Resource.String.title_inspection_historic), fecha.ToShortDateString());
+            title.Text = string.Format(Context.GetString(Resource.String.historic_inspection_title), fecha.ToShortDateString());
             // Stored codes are converted to UI states. Any unknown or null code falls back to
             // NULL, which shows no choice selected and fails the mandatory check in
             // FillActualInspection.

@@ -83,7 +83,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
 
             title = FindViewById<TextView>(Resource.Id.paquetes_title);
             // index is zero-based, so the first sub-lot is titled 1.
-            title.Text = string.Format(Context.GetString(Resource.String.sub_pajera_title), index + 1);
+            title.Text = string.Format(Context.GetString(Resource.String.subpajeras_name), index + 1);
 
             listEmpacador = FindViewById<ListEditText>(Resource.Id.list_empacador);
             listTipoPaquete = FindViewById<ListEditText>(Resource.Id.list_tipo_paquete);
@@ -125,7 +125,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             editNumeroPaquetes.AddTextChangedListener(tnWatcher);
             editPeso.AddTextChangedListener(tnWatcher);
 
-            textHumedad.Text = string.Format(Context.GetString(Resource.String.general_value_humedad), humedad);
+            textHumedad.Text = string.Format(Context.GetString(Resource.String.subpajeras_humedad_media), humedad);
 
             // This date is the default until LoadData finds a parsable AuditFhutc.
             editSignDate.Date = DateTime.Now; 
@@ -185,7 +185,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             // The cast truncates. For samples of 12, 15 and 16 the total is 43, and 43 / 3 = 14.33
             // is shown as 14. Count is never zero, because Initialize always adds one sample.
             humedad = (int)(promedio / listPaquetes.Count());
-            textHumedad.Text = string.Format(Context.GetString(Resource.String.general_value_humedad), humedad);
+            textHumedad.Text = string.Format(Context.GetString(Resource.String.subpajeras_humedad_media), humedad);
         }
 
         internal void SetMasterData(Planta planta,
@@ -229,7 +229,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             editNumeroPaquetes.Text = sub.SUPJ_NumPacasMan != null ? "" + sub.SUPJ_NumPacasMan : "";
             editPeso.Text = sub.SUPJ_PesoEstimado != null ? "" + sub.SUPJ_PesoEstimado.Value.ToString("0.##").Replace(",", ".") : "";
             humedad = sub.SUPJ_HumedadRev != null ? sub.SUPJ_HumedadRev.Value : 0;
-            textHumedad.Text = string.Format(Context.GetString(Resource.String.general_value_humedad), humedad);
+            textHumedad.Text = string.Format(Context.GetString(Resource.String.subpajeras_humedad_media), humedad);
             if(sub.AuditFhutc != null)
             {
                 try

@@ -196,11 +196,11 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
             };
 
             expandBasics = view.FindViewById<ExpandControlView>(Resource.Id.editcontrol_basics);
-            expandBasics.Text = GetString(Resource.String.provider_basics);
+            expandBasics.Text = GetString(Resource.String.group_basicos);
             AddBasics();
 
             expandQuality = view.FindViewById<ExpandControlView>(Resource.Id.editcontrol_quality);
-            expandQuality.Text = GetString(Resource.String.broker_quality);
+            expandQuality.Text = GetString(Resource.String.group_quality);
             AddQuality();
         }
 
@@ -926,9 +926,9 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
         {
             var alert = new AlertDialog.Builder(Activity);
             var dialog = alert.Create();
-            dialog.SetTitle(Context.Resources.GetString(Resource.String.action_select_origin));
+            dialog.SetTitle(Context.Resources.GetString(Resource.String.capture_photo));
 
-            dialog.SetButton(Context.Resources.GetString(Resource.String.action_pic_camera), (s, ev) =>
+            dialog.SetButton(Context.Resources.GetString(Resource.String.capture_camera), (s, ev) =>
             {
                 if (IsThereAnAppToTakePictures())
                 {
@@ -943,11 +943,11 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
                 }
                 else
                 {
-                    Toast.MakeText(Activity, Context.Resources.GetString(Resource.String.action_warning_camera), ToastLength.Short).Show();
+                    Toast.MakeText(Activity, Context.Resources.GetString(Resource.String.capture_no_app), ToastLength.Short).Show();
                 }
             });
 
-            dialog.SetButton2(Context.Resources.GetString(Resource.String.action_pic_gallery), (s, ev) =>
+            dialog.SetButton2(Context.Resources.GetString(Resource.String.capture_gallery), (s, ev) =>
             {
                 Intent intent = new Intent();
                 intent.SetType("image/*");
@@ -1546,7 +1546,7 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
 
         public void ShowInformationSaved()
         {
-            Toast.MakeText(Context, Resource.String.msg_provider_save, ToastLength.Long).Show();
+            Toast.MakeText(Context, Resource.String.inspection_saved, ToastLength.Long).Show();
         }
     }
 }

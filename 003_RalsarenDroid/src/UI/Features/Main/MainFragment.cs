@@ -194,9 +194,9 @@ namespace Ralsaren.Droid.UI.Features.Main
             closeMap = view.FindViewById<View>(Resource.Id.closeMap);
             closeMap.Click += (o, e) => presenter.CloseMapClicked();
 
-            textUser.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.menu_user), "-", "-").Replace("\n", "<br/>"));
-            textLastUpdate.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.update_last_requested), "-").Replace("\n", "<br/>"));
-            textSincro.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.sincro_captured), "-").Replace("\n", "<br/>"));
+            textUser.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.user_text), "-", "-").Replace("\n", "<br/>"));
+            textLastUpdate.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.last_update), "-").Replace("\n", "<br/>"));
+            textSincro.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.synchronize), "-").Replace("\n", "<br/>"));
 
             buttonAll = view.FindViewById<View>(Resource.Id.buttonAll);
             buttonAll.Click += ButtonStatus_Click;
@@ -425,7 +425,7 @@ namespace Ralsaren.Droid.UI.Features.Main
 
         public void SetProfile(Profile data)
         {
-            textUser.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.menu_user), data.USUARIONOM, data.USUARIOALIAS).Replace("\n", "<br/>"));
+            textUser.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.user_text), data.USUARIONOM, data.USUARIOALIAS).Replace("\n", "<br/>"));
         }
 
         public void SetStoresCount(int count) => adapterStores.SetStoresCount(count);
@@ -433,7 +433,7 @@ namespace Ralsaren.Droid.UI.Features.Main
         {
             // A null time shows "-". Otherwise the time is shown as day/month/year with a 24-hour
             // clock.
-            textLastUpdate.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.update_last_requested), now?.ToString("dd/MM/yyyy HH:mm") ?? "-").Replace("\n", "<br/>"));
+            textLastUpdate.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.last_update), now?.ToString("dd/MM/yyyy HH:mm") ?? "-").Replace("\n", "<br/>"));
         }
 
         public void OpenMap(Pajera selected, IEnumerable<Pajera> stores, MainPresenter.MainMode mode)
@@ -753,9 +753,9 @@ namespace Ralsaren.Droid.UI.Features.Main
           {
             textSincro.Post(() => {
                 if (pending == 0)
-                    textSincro.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.sincro_captured), GetString(Resource.String.sincro_no_pending)).Replace("\n", "<br/>"));
+                    textSincro.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.synchronize), GetString(Resource.String.synchronize_no_pending)).Replace("\n", "<br/>"));
                 else
-                    textSincro.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.sincro_captured), string.Format(GetString(Resource.String.sincro_pending), pending)).Replace("\n", "<br/>"));
+                    textSincro.TextFormatted = Html.FromHtml(string.Format(GetString(Resource.String.synchronize), string.Format(GetString(Resource.String.synchronize_pending), pending)).Replace("\n", "<br/>"));
                 textSincro.RequestLayout();
             });
         }
@@ -885,11 +885,11 @@ namespace Ralsaren.Droid.UI.Features.Main
         {
             editSearch.Text = "";
             if(mode == MainPresenter.MainMode.Land)
-                editSearch.Hint = GetString(Resource.String.main_search_hint_stores);
+                editSearch.Hint = GetString(Resource.String.search_hint);
             else if (mode == MainPresenter.MainMode.Train)
-                editSearch.Hint = GetString(Resource.String.main_search_hint_trains);
+                editSearch.Hint = GetString(Resource.String.search_trasiegos_hint);
             else
-                editSearch.Hint = GetString(Resource.String.main_search_hint_providers);
+                editSearch.Hint = GetString(Resource.String.search_providers_hint);
         }
 
         public string GetSearchText() => editTrasiegosSearch.Text;
@@ -1137,15 +1137,15 @@ namespace Ralsaren.Droid.UI.Features.Main
                 {
                     case MainPresenter.MainMode.Land:
                         imageIcon.SetImageResource(Resource.Drawable.icon_stores_disable);
-                        textName.SetText(Resource.String.main_dropdown_stores);
+                        textName.SetText(Resource.String.stores_text);
                         break;
                     case MainPresenter.MainMode.Train:
                         imageIcon.SetImageResource(Resource.Drawable.icon_trasiego);
-                        textName.SetText(Resource.String.main_dropdown_trasiego);
+                        textName.SetText(Resource.String.trasiegos_text);
                         break;
                     case MainPresenter.MainMode.Providers:
                         imageIcon.SetImageResource(Resource.Drawable.icon_stores_disable);
-                        textName.SetText(Resource.String.main_dropdown_provider);
+                        textName.SetText(Resource.String.providers_text);
                         break;
                 }
 
@@ -1167,15 +1167,15 @@ namespace Ralsaren.Droid.UI.Features.Main
                 {
                     case MainPresenter.MainMode.Land:
                         imageIcon.SetImageResource(Resource.Drawable.icon_stores_disable);
-                        textName.SetText(Resource.String.main_dropdown_stores);
+                        textName.SetText(Resource.String.stores_text);
                         break;
                     case MainPresenter.MainMode.Train:
                         imageIcon.SetImageResource(Resource.Drawable.icon_trasiego);
-                        textName.SetText(Resource.String.main_dropdown_trasiego);
+                        textName.SetText(Resource.String.trasiegos_text);
                         break;
                     case MainPresenter.MainMode.Providers:
                         imageIcon.SetImageResource(Resource.Drawable.icon_stores_disable);
-                        textName.SetText(Resource.String.main_dropdown_provider);
+                        textName.SetText(Resource.String.providers_text);
                         break;
                 }
 

@@ -91,19 +91,19 @@ namespace Ralsaren.Droid.UI.Features.Stores
             switch (item.Prevencion)
             {
                 case Pajera.PrevencionType.Alto:
-                    h.TextPrevencion.SetText(Resource.String.Stores_List_Item_Prevencion_Alto);
+                    h.TextPrevencion.SetText(Resource.String.prevention_alta);
                     h.TextPrevencion.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_red));
                     ImageViewCompat.SetImageTintList(h.ImgPrevencion, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_red));
                     break;
 
                 case Pajera.PrevencionType.Medio:
-                    h.TextPrevencion.SetText(Resource.String.Stores_List_Item_Prevencion_Medio);
+                    h.TextPrevencion.SetText(Resource.String.prevention_media);
                     h.TextPrevencion.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_amber));
                     ImageViewCompat.SetImageTintList(h.ImgPrevencion, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_amber));
                     break;
 
                 case Pajera.PrevencionType.Bajo:
-                    h.TextPrevencion.SetText(Resource.String.Stores_List_Item_Prevencion_Bajo);
+                    h.TextPrevencion.SetText(Resource.String.prevention_baja);
                     h.TextPrevencion.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_green));
                     ImageViewCompat.SetImageTintList(h.ImgPrevencion, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_green));
                     break;

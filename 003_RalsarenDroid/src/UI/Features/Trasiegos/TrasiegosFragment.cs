@@ -741,7 +741,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                     break;
             }
 
-            buttonSavePrint.SetText(Resource.String.action_print);
+            buttonSavePrint.SetText(Resource.String.trasiegos_print);
             block.Visibility = ViewStates.Visible;
         }
     }
