@@ -1,0 +1,70 @@
+using Domain.Services;
+using Messenger;
+using Ralsaren.Data;
+using Ralsaren.Domain;
+using Ralsaren.Domain.Messages;
+using Ralsaren.Domain.Model;
+using Ralsaren.Domain.Model.StoreModel;
+using Ralsaren.Domain.Repository;
+using Ralsaren.Domain.UseCase;
+using Splat;
+using Xunit;
+
+namespace Ralsaren.Tests;
+
+// In-memory settings: the app's SettingsService (003, SharedPreferences) is not in this build.
+public class MemorySettings : ISettingsService
+{
+    private readonly Dictionary<string, object> values = new();
+    public T GetValueOrDefault<T>(string key, T def) => values.TryGetValue(key, out var v) ? (T)v : def;
+    public void AddOrUpdateValue<T>(string key, T value) => values[key] = value;
+}
+
+// The app's registrations; SQLiteImpl puts its file in the documents folder, here a fresh one.
+public static class DataApp
+{
+    private static readonly Lazy<bool> Init = new(() =>
+    {
+        Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateTempSubdirectory("ralsaren").FullName);
+        Locator.CurrentMutable.RegisterLazySingleton<ISettingsService>(() => new MemorySettings());
+        DataConfiguration.Init();
+        DomainConfiguration.Init();
+        return true;
+    });
+
+    public static T Get<T>() => Init.Value ? Locator.Current.GetService<T>() : default;
+
+    public static Pajera NewPajera(string code, string name) => new Pajera
+    {
+        PAJE_CODPAJERA = code, TempId = code == null ? DateTime.Now.Ticks : 0, IsNew = code == null, Plant = Pajera.Plants.BRIVIE, PAJE_PLANTA = "BRIVIE",
+        PAJE_NOMBRE = name, TSUBPAJERAS = new List<Subpajera>(), TDIGIINSPECCIONES = new List<Inspeccion>(), TDIGIADJUNTOS = new List<Adjunto>()
+    };
+}
+
+[Collection("Locator")]
+public class DataLayerTests
+{
+    [Fact]
+    public void EveryUseCaseResolves()
+    {
+        var useCases = typeof(SavePajeraUseCase).Assembly.GetTypes().Where(t => t.Namespace == typeof(SavePajeraUseCase).Namespace && t.IsPublic);
+        Assert.NotNull(DataApp.Get<AppSession>());
+        Assert.All(useCases, t => Assert.NotNull(Locator.Current.GetService(t)));
+    }
+
+    [Fact]
+    public void SavedPajeraIsStoredQueuedAndAnnounced()
+    {
+        DataApp.Get<AppSession>().AccesToken = null;
+        int announced = 0;
+        var token = DataApp.Get<IMessenger>().Subscribe<SincroPendingChangeMessage>(m => announced++);
+        var pajera = DataApp.NewPajera(null, "Nueva");
+        DataApp.Get<SavePajeraUseCase>().Execute(pajera, null);
+        DataApp.Get<IMessenger>().Unsubscribe(token);
+
+        var sqlite = DataApp.Get<ISQLiteRepository>();
+        Assert.Contains(sqlite.GetPajeras(), p => p.TempId == pajera.TempId);
+        Assert.Contains(sqlite.GetPendingSincro(), s => s.Type == Sincro.TYPE_INSPECTION && s.TempId == pajera.TempId);
+        Assert.Equal(1, announced);
+    }
+}
