@@ -18,6 +18,7 @@ using Ralsaren.Presentation.Navigation;
 using Domain.Services;
 using Splat;
 using Droid.Services;
+using Presentation.UI.Common;
 
 namespace Ralsaren.Droid;
 
@@ -32,6 +33,8 @@ public class RalsarenApplication : global::Android.App.Application, global::Andr
     {
         base.OnCreate();
         Init();
+        // Presenters' texts are string-resource names; a name with no string is shown as is.
+        Localization.Resolver = key => Resources.GetIdentifier(key, "string", PackageName) is int id && id > 0 ? Resources.GetString(id) : key;
 
         PresenterConfiguration.Init();
         DataConfiguration.Init();

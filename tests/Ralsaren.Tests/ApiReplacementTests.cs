@@ -14,16 +14,9 @@ namespace Ralsaren.Tests;
 [Collection("Locator")]
 public class ApiReplacementTests
 {
-    private static readonly Lazy<string> Server = new(() =>
-    {
-        var app = RalsarenApi.Program.Build(new[] { "--Logging:LogLevel:Default=Warning" }, "http://127.0.0.1:0");
-        app.StartAsync().GetAwaiter().GetResult();
-        return DataConstants.Endpoint = app.Urls.First() + "/";
-    });
-
     private static async Task SignIn(string account)
     {
-        _ = Server.Value;
+        DataApp.Get<AppSession>();
         await Task.Delay(100); // lets the sync a save started without a session finish
         var session = DataApp.Get<AppSession>();
         session.AccesToken = "bearer " + account;
@@ -80,7 +73,7 @@ public class ApiReplacementTests
     [Fact]
     public async Task CatastroAndNavarraFindTheParcelOfAPoint()
     {
-        _ = Server.Value;
+        DataApp.Get<AppSession>();
         var catastro = await DataApp.Get<ConsultaCatastroInfoUseCase>().Execute(-5.9201, 39.1602);
         Assert.Equal(("14", "210"), (catastro.Data.Poligono, catastro.Data.Parcela));
 

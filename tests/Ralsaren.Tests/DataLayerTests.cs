@@ -1,4 +1,3 @@
-using Domain.Services;
 using Messenger;
 using Ralsaren.Data;
 using Ralsaren.Domain;
@@ -12,27 +11,10 @@ using Xunit;
 
 namespace Ralsaren.Tests;
 
-// In-memory settings: the app's SettingsService (003, SharedPreferences) is not in this build.
-public class MemorySettings : ISettingsService
-{
-    private readonly Dictionary<string, object> values = new();
-    public T GetValueOrDefault<T>(string key, T def) => values.TryGetValue(key, out var v) ? (T)v : def;
-    public void AddOrUpdateValue<T>(string key, T value) => values[key] = value;
-}
-
-// The app's registrations; SQLiteImpl puts its file in the documents folder, here a fresh one.
+// The app's registrations, made by the app itself as it boots on the device.
 public static class DataApp
 {
-    private static readonly Lazy<bool> Init = new(() =>
-    {
-        Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateTempSubdirectory("ralsaren").FullName);
-        Locator.CurrentMutable.RegisterLazySingleton<ISettingsService>(() => new MemorySettings());
-        DataConfiguration.Init();
-        DomainConfiguration.Init();
-        return true;
-    });
-
-    public static T Get<T>() => Init.Value ? Locator.Current.GetService<T>() : default;
+    public static T Get<T>() => TestDevice.Get<T>();
 
     public static Pajera NewPajera(string code, string name) => new Pajera
     {

@@ -14,24 +14,24 @@ namespace Ralsaren.Droid.Receiver
     public class NetworkChangeReceiver : BroadcastReceiver
     {
         /// <summary>
-        /// Pending data syncs only when the status is From2G or From3G. Other states do nothing.
+        /// Pending data syncs only when the status is Wifi or Mobile. Other states do nothing.
         /// </summary>
         public override void OnReceive(Context context, Intent intent)
         {
             var networkService = Locator.Current.GetService<INetworkService>();
             switch (networkService.GetConnectivityStatus()){
-                case NetworkType.From2G:
+                case NetworkType.Wifi:
                     var sincroPendingUseCaseFrom2G = Locator.Current.GetService<SincroPendingUseCase>();
                     // Execute is not awaited, so OnReceive returns while the sync may still be
                     // running.
                     sincroPendingUseCaseFrom2G.Execute();
                     break;
                 
-                case NetworkType.From3G:
+                case NetworkType.Mobile:
                     var sincroPendingUseCase = Locator.Current.GetService<SincroPendingUseCase>();
                     sincroPendingUseCase.Execute();
                     break;
-                case NetworkType.DOWNLOADER_STOPPED_NET_DISCONNECT:
+                case NetworkType.Not_Conected:
                     break;
             }
 

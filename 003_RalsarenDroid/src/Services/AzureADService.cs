@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ralsaren.Domain;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Services;
-using Ralsaren.Domain.Tasks;
 using Ralsaren.Presentation;
 using Android.App;
 using Android.Content;

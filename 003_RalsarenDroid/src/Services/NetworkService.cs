@@ -11,7 +11,7 @@ namespace Ralsaren.Droid.Services
     public class NetworkService : INetworkService
     {
         /// <summary>
-        /// Only Wi-Fi and mobile are recognised. No active network or any other type reports None.
+        /// Only Wi-Fi and mobile are recognised. No active network or any other type reports Not_Conected.
         /// </summary>
         public NetworkType GetConnectivityStatus()
         {
@@ -29,7 +29,7 @@ namespace Ralsaren.Droid.Services
                     return NetworkType.Mobile; 
                 }
             }
-            return NetworkType.None;
+            return NetworkType.Not_Conected;
         }
 
         /// <summary>

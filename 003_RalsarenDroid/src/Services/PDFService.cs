@@ -5,7 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Ralsaren.Domain.Model;
-using Ralsaren.Domain.Model.AdjuntoInfo;
+using static Ralsaren.Domain.Model.AdjuntoInfo;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain.Services;
 using Ralsaren.Domain.UseCase;
@@ -22,6 +22,7 @@ using Image = iTextSharp.text.Image;
 using Activity = Android.App.Activity;
 using Rectangle = iTextSharp.text.Rectangle;
 using Color = iTextSharp.text.Color;
+using Document = iTextSharp.text.Document;
 
 namespace Ralsaren.Droid.Services
 {
@@ -415,7 +416,7 @@ namespace Ralsaren.Droid.Services
             cell = new PdfPCell(new Phrase("Oxígeno (%):"));
             cell.BorderWidth = 0;
             table.AddCell(cell);
-            cell = new PdfPCell(new Phrase(provider.PROV_HIDROGENO.HasValue ? provider.PROV_HIDROGENO.Value.ToString("0.###").Replace(",", ".") : "-"));
+            cell = new PdfPCell(new Phrase(provider.PROV_OXIGENO.HasValue ? provider.PROV_OXIGENO.Value.ToString("0.###").Replace(",", ".") : "-"));
             cell.HorizontalAlignment = Element.ALIGN_CENTER;
             table.AddCell(cell);
             AddTableLine(table);
@@ -1282,13 +1283,13 @@ namespace Ralsaren.Droid.Services
             cell.BorderWidth = 0;
             table.AddCell(cell);
             int numAlturas = 0;
-            // TipoPacaNombre is an int compared against the cylinder enum values. Only the two
-            // cylinder types have a height count; every other bale type prints 0.
-            if (tipoPaca.TipoPacaNombre == (int)TipoPacaEnum.Cylindro900x1200)
+            // TipoPacaNombre is the bale size, an int. Only the two cylinder sizes, 900 and 700
+            // (as on the inspection screen), have a height count; every other bale type prints 0.
+            if (tipoPaca.TipoPacaNombre == 900)
             {
                 numAlturas = subpajera.SUPJ_NumAlturas900.HasValue ? subpajera.SUPJ_NumAlturas900.Value : 0;
             }
-            else if (tipoPaca.TipoPacaNombre == (int)TipoPacaEnum.Cylindro700x1200)
+            else if (tipoPaca.TipoPacaNombre == 700)
             {
                 numAlturas = subpajera.SUPJ_NumAlturas700.HasValue ? subpajera.SUPJ_NumAlturas700.Value : 0;
             }
@@ -1618,7 +1619,7 @@ namespace Ralsaren.Droid.Services
             table.AddCell(cell);
             // Any stored value other than Paralela prints "Perpendicular". "-" appears only when
             // no value is set.
-            cell = new PdfPCell(new Phrase(inspeccion.INSP_AlineacionCamino.HasValue ? (inspeccion.INSP_AlineacionCamino.Value == (int)AlineacionCaminoEnum.Paralela ? "Paralela" : "Perpendicular") : "-"));
+            cell = new PdfPCell(new Phrase(inspeccion.INSP_AlineacionCamino.HasValue ? (inspeccion.INSP_AlineacionCamino.Value == (int)Inspeccion.CAMINO.PARALELA ? "Paralela" : "Perpendicular") : "-"));
             cell.HorizontalAlignment = Element.ALIGN_CENTER;
             table.AddCell(cell);
             AddTableLine(table);

@@ -13,6 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Services;
+using Activity = Android.App.Activity;
 
 namespace Ralsaren.Droid.Services
 {
@@ -182,20 +183,20 @@ namespace Ralsaren.Droid.Services
 
 
                     string? tipo = null;
-                    // Only PACA_DIRECTA prints "Descarga". The other three movement types all
+                    // Only TIPO_TRASIEGO_DESCARGAR prints "Descarga". The other three movement types all
                     // print "Venta", and an unlisted type leaves an empty heading.
                     switch (info.TipoTrasiego)
                     {
-                        case (int)TipoMovimiento.PACA_DIRECTA:
+                        case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                             tipo = $"Descarga {info.Destino.NombrePajera}";
                             break;
-                        case (int)TipoMovimiento.CAMBIO:
+                        case TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR:
                             tipo = $"Venta {info.Destino.NombrePajera}";
                             break;
-                        case (int)TipoMovimiento.RECOLOCACION:
+                        case TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR:
                             tipo = $"Venta {info.Destino.NombrePajera}";
                             break;
-                        case (int)TipoMovimiento.CIERRE:
+                        case TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR:
                             tipo = $"Venta {info.Destino.NombrePajera}";
                             break;
                     }
@@ -222,7 +223,7 @@ namespace Ralsaren.Droid.Services
                     // Direct unloads print the company's CODSAP. Every other type prints
                     // CODSAPCLIENTE, or "-" when it is null.
                     switch (info.TipoTrasiego){
-                        case (int)TipoMovimiento.PACA_DIRECTA:
+                        case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                             codSap = info.Empresa.CODSAP;
                             break;
                         default:
@@ -239,16 +240,16 @@ namespace Ralsaren.Droid.Services
 
                     switch (info.TipoTrasiego)
                     {
-                        case (int)TipoMovimiento.PACA_DIRECTA:
+                        case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                             await printTwoColums("Nº DE PACAS:", $"{info.NumPacas.ToString()} descargadas");
                             break;
-                        case (int)TipoMovimiento.CAMBIO:
+                        case TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR:
                             await printTwoColums("Nº DE PACAS:", $"{info.NumPacas.ToString()} cambiadas");
                             break;
-                        case (int)TipoMovimiento.RECOLOCACION:
+                        case TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR:
                             await printTwoColums("Nº DE PACAS:", $"{info.NumPacas.ToString()} recolocadas");
                             break;
-                        case (int)TipoMovimiento.CIERRE:
+                        case TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR:
                             await printTwoColums("Nº DE PACAS:", $"{info.NumPacas.ToString()} completadas");
                             break;
 

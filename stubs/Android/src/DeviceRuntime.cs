@@ -73,6 +73,8 @@ namespace AndroidStandIn
             App = app;
             ResourceTable.App = app;
             PackageName = app.GetName().Name.ToLowerInvariant();
+            // The app's documents folder (where it keeps its database) is the device folder, as on a phone.
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", DeviceDir);
             Run(() =>
             {
                 var types = app.GetTypes();
@@ -84,6 +86,21 @@ namespace AndroidStandIn
                     ?? throw new InvalidOperationException("no [Activity(MainLauncher = true)] in " + app.GetName().Name);
                 Activities.Start(new Intent(application, main).AddFlags(ActivityFlags.NewTask), application, -1);
             });
+        }
+
+        // As a force-stop: every activity and dialog closes and the app's receivers and callbacks go, so Boot can start it again.
+        public static void Shutdown()
+        {
+            Run(() =>
+            {
+                foreach (var activity in Activities.Stack.AsEnumerable().Reverse().ToList()) Activities.Finish(activity);
+                Activities.Dialogs.Clear();
+                Activities.Callbacks.Clear();
+                Activities.Receivers.Clear();
+                Activities.Pending = null;
+                MapFragments.Clear();
+            });
+            Settle(TimeSpan.FromSeconds(10));
         }
 
         public static void Run(Action action) => UiLoop.Instance.Invoke(() => { action(); return 0; });

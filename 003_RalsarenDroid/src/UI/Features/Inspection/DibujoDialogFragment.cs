@@ -154,17 +154,17 @@ namespace Ralsaren.Droid.UI.Features.Inspection
         {
             if(sender == buttonText)
             {
-                presenter.SetDibujoMode(DibujoPresenter.DibujoMode.TEXT);
+                presenter.SetDibujoMode(DibujoPresenter.DibujoMode.ModeText);
             }
             else if(sender == buttonCalc)
             {
-                presenter.SetDibujoMode(DibujoPresenter.DibujoMode.CALC);
+                presenter.SetDibujoMode(DibujoPresenter.DibujoMode.ModeCalc);
             }
             // This is a separate if, not an else-if, but the three buttons are distinct, so at
             // most one branch still runs per click.
             if(sender == buttonPaint)
             {
-                presenter.SetDibujoMode(DibujoPresenter.DibujoMode.PAINT);
+                presenter.SetDibujoMode(DibujoPresenter.DibujoMode.ModePaint);
             }
         }
 
@@ -201,7 +201,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
 
             switch (mode)
             {
-                case DibujoPresenter.DibujoMode.TEXT:
+                case DibujoPresenter.DibujoMode.ModeText:
                     ImageViewCompat.SetImageTintList(iconText, ContextCompat.GetColorStateList(Context, Resource.Color.gray));
                     indicatorText.Visibility = ViewStates.Visible;
                     text.Visibility = ViewStates.Visible;
@@ -213,13 +213,13 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                         KeyboardUtils.ShowKeyboard(Context, text);
                     }
                     break;
-                case DibujoPresenter.DibujoMode.CALC:
+                case DibujoPresenter.DibujoMode.ModeCalc:
                     ImageViewCompat.SetImageTintList(iconCalc, ContextCompat.GetColorStateList(Context, Resource.Color.gray));
                     indicatorCalc.Visibility = ViewStates.Visible;
                     KeyboardUtils.HideKeyboard(Context, text);
                     calc.Visibility = ViewStates.Visible;
                     break;
-                case DibujoPresenter.DibujoMode.PAINT:
+                case DibujoPresenter.DibujoMode.ModePaint:
                     ImageViewCompat.SetImageTintList(iconPaint, ContextCompat.GetColorStateList(Context, Resource.Color.gray));
                     indicatorPaint.Visibility = ViewStates.Visible;
                     KeyboardUtils.HideKeyboard(Context, text);

@@ -306,16 +306,16 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                 adjunto.MarkAsDelete = adjuntoSaved.MarkAsDelete;
                 switch (adjunto.Type)
                 {
-                    case AdjuntoInfo.AdjuntoType.TYPE_FOTO:
+                    case AdjuntoInfo.AdjuntoType.Foto:
                         adjunto.Extension = "jpg";
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_VIDEO:
+                    case AdjuntoInfo.AdjuntoType.Video:
                         adjunto.Extension = "mp4";
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_AUDIO:
+                    case AdjuntoInfo.AdjuntoType.Audio:
                         adjunto.Extension = "wav";
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_DOCUMENTO:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         // Only pdf and msword documents get an extension here. Any other mimetype
                         // leaves Extension unset, and the name on the following line is then
                         // stripped of "." plus an empty extension.
@@ -329,7 +329,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                                 break;
                         }
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_DIBUJO:
+                    case AdjuntoInfo.AdjuntoType.Dibujo:
                         adjunto.Extension = "jpg";
                         adjunto.Text = adjuntoSaved.DgadTexto;
                         // The calculator rows are stored as JSON text and rebuilt on load.
@@ -634,19 +634,19 @@ namespace Ralsaren.Droid.UI.Features.Inspection
 				var item = View.Inflate(Context, Resource.Layout.item_adjunto, null);
                 switch (adjunto.Type)
                 {
-                    case AdjuntoInfo.AdjuntoType.TYPE_DIBUJO:
+                    case AdjuntoInfo.AdjuntoType.Dibujo:
                         item.FindViewById<ImageView>(Resource.Id.item_image).SetImageResource(Resource.Drawable.ic_draw_camino);
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_FOTO:
+                    case AdjuntoInfo.AdjuntoType.Foto:
                         item.FindViewById<ImageView>(Resource.Id.item_image).SetImageResource(Resource.Drawable.ic_foto_camino);
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_VIDEO:
+                    case AdjuntoInfo.AdjuntoType.Video:
                         item.FindViewById<ImageView>(Resource.Id.item_image).SetImageResource(Resource.Drawable.ic_video_camino);
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_AUDIO:
+                    case AdjuntoInfo.AdjuntoType.Audio:
                         item.FindViewById<ImageView>(Resource.Id.item_image).SetImageResource(Resource.Drawable.ic_audio_camino);
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_DOCUMENTO:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         item.FindViewById<ImageView>(Resource.Id.item_image).SetImageResource(Resource.Drawable.ic_doc_camino);
                         break;
                 }
@@ -892,19 +892,19 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                 adjunto.Adjunto.DgadNombre = adjunto.Name + "." + adjunto.Extension;
                 switch (adjunto.Type)
                 {
-                    case AdjuntoInfo.AdjuntoType.TYPE_FOTO:
+                    case AdjuntoInfo.AdjuntoType.Foto:
                         adjunto.Adjunto.DgadMimetype = "image/jpg";
                         adjunto.Adjunto.Base64 = adjunto.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_VIDEO:
+                    case AdjuntoInfo.AdjuntoType.Video:
                         adjunto.Adjunto.DgadMimetype = "video/mp4";
                         adjunto.Adjunto.Base64 = adjunto.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_AUDIO:
+                    case AdjuntoInfo.AdjuntoType.Audio:
                         adjunto.Adjunto.DgadMimetype = "audio/wav";
                         adjunto.Adjunto.Base64 = adjunto.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_DOCUMENTO:
+                    case AdjuntoInfo.AdjuntoType.Doc:
                         switch (adjunto.Extension)
                         {
                             case "pdf":
@@ -921,7 +921,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                         }
                         adjunto.Adjunto.Base64 = adjunto.Base64;
                         break;
-                    case AdjuntoInfo.AdjuntoType.TYPE_DIBUJO:
+                    case AdjuntoInfo.AdjuntoType.Dibujo:
                         adjunto.Adjunto.DgadMimetype = "image/jpg";
                         adjunto.Adjunto.DgadTexto = adjunto.Text;
 						adjunto.Adjunto.DgadCalculadora = JsonConvert.SerializeObject(adjunto.Calc);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Ralsaren.Domain.Model.Pajera;
+using static Ralsaren.Domain.Model.Pajera;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Droid.UI.Controls;
 using Ralsaren.Droid.Utils;

@@ -1059,10 +1059,10 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
 
                     switch (file.Type)
                     {
-                        case AdjuntoInfo.AdjuntoType.Image:
+                        case AdjuntoInfo.AdjuntoType.Foto:
                             item.FindViewById<ImageView>(Resource.Id.image_placeholder_file).SetImageResource(Resource.Drawable.foto_icon);
                             break;
-                        case AdjuntoInfo.AdjuntoType.Document:
+                        case AdjuntoInfo.AdjuntoType.Doc:
                             item.FindViewById<ImageView>(Resource.Id.image_placeholder_file).SetImageResource(Resource.Drawable.pdf_icon);
                             break;
                     }
@@ -1282,7 +1282,7 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
                     var byteStr = Convert.ToBase64String(byteArray);
                     var fileName = GetFileName(uri);
                     var array = fileName.Split(".");
-                    presenter.AddFile(byteStr, AdjuntoInfo.AdjuntoType.Document, array[0], array.Last().ToLower());
+                    presenter.AddFile(byteStr, AdjuntoInfo.AdjuntoType.Doc, array[0], array.Last().ToLower());
                 }
             }
         }
@@ -1354,7 +1354,7 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
             }
             else
             {
-                presenter.AddFile(bitmapString, AdjuntoInfo.AdjuntoType.Image, null, null);
+                presenter.AddFile(bitmapString, AdjuntoInfo.AdjuntoType.Foto, null, null);
             }
         }
 

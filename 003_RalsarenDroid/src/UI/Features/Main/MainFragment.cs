@@ -41,6 +41,7 @@ using Debug = System.Diagnostics.Debug;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using FragmentTransaction = AndroidX.Fragment.App.FragmentTransaction;
 using TextWatcher = Ralsaren.Droid.Utils.TextWatcher;
+using StoreModel = Ralsaren.Domain.Model.StoreModel;
 
 namespace Ralsaren.Droid.UI.Features.Main
 {
@@ -54,7 +55,7 @@ namespace Ralsaren.Droid.UI.Features.Main
         private View buttonErase;
         private Spinner spinnerStores;
         private List<MainPresenter.MainMode> modes;
-        private MainPresenter.MainMode actualMode = MainPresenter.MainMode.Land;
+        private MainPresenter.MainMode actualMode = MainPresenter.MainMode.Stores;
         private DropDownStoresAdaper adapterStores;
         private View buttonRefresh;
         private TextView textLastUpdate;
@@ -145,8 +146,8 @@ namespace Ralsaren.Droid.UI.Features.Main
             spinnerStores = view.FindViewById<Spinner>(Resource.Id.spinnerStores);
             modes = new List<MainPresenter.MainMode>
             {
-                MainPresenter.MainMode.Land,
-                MainPresenter.MainMode.Train,
+                MainPresenter.MainMode.Stores,
+                MainPresenter.MainMode.Trasiegos,
                 MainPresenter.MainMode.Providers
             };
             adapterStores = new DropDownStoresAdaper(Context, Resource.Layout.item_stores, modes);
@@ -590,7 +591,7 @@ namespace Ralsaren.Droid.UI.Features.Main
             string almacen = markers.Where(x => x.Value.Equals(marker)).FirstOrDefault().Key;
             // actualMode decides which list is searched. It must match the list that built the
             // markers, or data comes back null and the next line throws.
-            if (actualMode.Equals(MainPresenter.MainMode.Land))
+            if (actualMode.Equals(MainPresenter.MainMode.Stores))
             {
                 Pajera data = stores.Where(x => x.PAJE_CODPAJERA.Equals(almacen)).FirstOrDefault();
                 textCode.Text = data.PAJE_CODPAJERAPLANTA;
@@ -666,28 +667,28 @@ namespace Ralsaren.Droid.UI.Features.Main
                 inicialized = true;
                 switch (rol)
                 {
-                    case MainPresenter.Rol.Administrador:
+                    case MainPresenter.Rol.Stores:
                         modes = new List<MainPresenter.MainMode>
                         {
-                            MainPresenter.MainMode.Land,
+                            MainPresenter.MainMode.Stores,
                             MainPresenter.MainMode.Providers
                         };
                         // Administrator and Ferroviario can't change the spinner, so they stay on
                         // the first mode in their list.
                         spinnerStores.Enabled = false;
                         break;
-                    case MainPresenter.Rol.Ferroviario:
+                    case MainPresenter.Rol.Trasiegos:
                         modes = new List<MainPresenter.MainMode>
                         {
-                            MainPresenter.MainMode.Train
+                            MainPresenter.MainMode.Trasiegos
                         };
                         spinnerStores.Enabled = false;
                         break;
-                    case MainPresenter.Rol.CentroLogistico:
+                    case MainPresenter.Rol.All:
                         modes = new List<MainPresenter.MainMode>
                         {
-                            MainPresenter.MainMode.Land,
-                            MainPresenter.MainMode.Train,
+                            MainPresenter.MainMode.Stores,
+                            MainPresenter.MainMode.Trasiegos,
                             MainPresenter.MainMode.Providers
                         };
                         spinnerStores.Enabled = true;
@@ -884,9 +885,9 @@ namespace Ralsaren.Droid.UI.Features.Main
         public void SetSearchHint(MainPresenter.MainMode mode)
         {
             editSearch.Text = "";
-            if(mode == MainPresenter.MainMode.Land)
+            if(mode == MainPresenter.MainMode.Stores)
                 editSearch.Hint = GetString(Resource.String.search_hint);
-            else if (mode == MainPresenter.MainMode.Train)
+            else if (mode == MainPresenter.MainMode.Trasiegos)
                 editSearch.Hint = GetString(Resource.String.search_trasiegos_hint);
             else
                 editSearch.Hint = GetString(Resource.String.search_providers_hint);
@@ -1135,11 +1136,11 @@ namespace Ralsaren.Droid.UI.Features.Main
                 TextView textName = view.FindViewById<TextView>(Resource.Id.textName);
                 switch (objects[position])
                 {
-                    case MainPresenter.MainMode.Land:
+                    case MainPresenter.MainMode.Stores:
                         imageIcon.SetImageResource(Resource.Drawable.icon_stores_disable);
                         textName.SetText(Resource.String.stores_text);
                         break;
-                    case MainPresenter.MainMode.Train:
+                    case MainPresenter.MainMode.Trasiegos:
                         imageIcon.SetImageResource(Resource.Drawable.icon_trasiego);
                         textName.SetText(Resource.String.trasiegos_text);
                         break;
@@ -1165,11 +1166,11 @@ namespace Ralsaren.Droid.UI.Features.Main
                 TextView textName = view.FindViewById<TextView>(Resource.Id.textName);
                 switch (objects[position])
                 {
-                    case MainPresenter.MainMode.Land:
+                    case MainPresenter.MainMode.Stores:
                         imageIcon.SetImageResource(Resource.Drawable.icon_stores_disable);
                         textName.SetText(Resource.String.stores_text);
                         break;
-                    case MainPresenter.MainMode.Train:
+                    case MainPresenter.MainMode.Trasiegos:
                         imageIcon.SetImageResource(Resource.Drawable.icon_trasiego);
                         textName.SetText(Resource.String.trasiegos_text);
                         break;

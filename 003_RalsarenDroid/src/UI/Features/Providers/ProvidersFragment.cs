@@ -130,12 +130,12 @@ namespace Ralsaren.Droid.UI.Features.Providers
         /// </summary>
         private void TextColumn_Click(object? sender, EventArgs e)
         {
-            ProvidersPresenter.OrderOption ordering = ProvidersPresenter.OrderOption.BY_NAME;
-            if (sender.Equals(this.textPajera)) ordering = ProvidersPresenter.OrderOption.BY_PAJERA;
-            else if (sender.Equals(this.textMunicipio)) ordering = ProvidersPresenter.OrderOption.BY_MUNICIPIO;
-            else if (sender.Equals(this.textProvincia)) ordering = ProvidersPresenter.OrderOption.BY_PROVINCIA;
-            else if (sender.Equals(this.textPaquetes)) ordering = ProvidersPresenter.OrderOption.BY_NUM_PAQ;
-            else if (sender.Equals(this.textTN)) ordering = ProvidersPresenter.OrderOption.BY_TMALMACENADO;
+            ProvidersPresenter.OrderOption ordering = ProvidersPresenter.OrderOption.Almacen;
+            if (sender.Equals(this.textPajera)) ordering = ProvidersPresenter.OrderOption.Pajera;
+            else if (sender.Equals(this.textMunicipio)) ordering = ProvidersPresenter.OrderOption.Municipio;
+            else if (sender.Equals(this.textProvincia)) ordering = ProvidersPresenter.OrderOption.Provincia;
+            else if (sender.Equals(this.textPaquetes)) ordering = ProvidersPresenter.OrderOption.Paquetes;
+            else if (sender.Equals(this.textTN)) ordering = ProvidersPresenter.OrderOption.TN;
 
 
             this.presenter.OrderClicked(ordering);
@@ -166,12 +166,12 @@ namespace Ralsaren.Droid.UI.Features.Providers
 
             switch (selectedOrderOption)
             {
-                case ProvidersPresenter.OrderOption.BY_NAME: column = this.textAlmacen; break;
-                case ProvidersPresenter.OrderOption.BY_PAJERA: column = this.textPajera; break;
-                case ProvidersPresenter.OrderOption.BY_MUNICIPIO: column = this.textMunicipio; break;
-                case ProvidersPresenter.OrderOption.BY_PROVINCIA: column = this.textProvincia; break;
-                case ProvidersPresenter.OrderOption.BY_NUM_PAQ: column = this.textPaquetes; break;
-                case ProvidersPresenter.OrderOption.BY_TMALMACENADO: column = this.textTN; break;
+                case ProvidersPresenter.OrderOption.Almacen: column = this.textAlmacen; break;
+                case ProvidersPresenter.OrderOption.Pajera: column = this.textPajera; break;
+                case ProvidersPresenter.OrderOption.Municipio: column = this.textMunicipio; break;
+                case ProvidersPresenter.OrderOption.Provincia: column = this.textProvincia; break;
+                case ProvidersPresenter.OrderOption.Paquetes: column = this.textPaquetes; break;
+                case ProvidersPresenter.OrderOption.TN: column = this.textTN; break;
             }
 
             // A sort option outside the switch leaves every header grey with no arrow.
@@ -180,7 +180,7 @@ namespace Ralsaren.Droid.UI.Features.Providers
                 column.SetTextColor(AndroidX.Core.Content.ContextCompat.GetColorStateList(this.Context, Resource.Color.black));
             }
 
-            if (selectedOrderType == ProvidersPresenter.OrderType.ASCENDING)
+            if (selectedOrderType == ProvidersPresenter.OrderType.Ascending)
             {
                 if (column != null)
                     column.SetCompoundDrawablesRelativeWithIntrinsicBounds(0, 0, 0, Resource.Drawable.ic_sort_ascending);

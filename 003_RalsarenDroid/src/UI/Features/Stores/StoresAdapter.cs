@@ -11,6 +11,7 @@ using Ralsaren.Domain.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using StoreModel = Ralsaren.Domain.Model.StoreModel;
 
 namespace Ralsaren.Droid.UI.Features.Stores
 {
@@ -82,27 +83,26 @@ namespace Ralsaren.Droid.UI.Features.Stores
             }
 
             h.TextPaquetes.Text = item.Paquetes.ToString();
-            // Custom format "0,##" prints an integer with group separators and drops the fraction,
-            // e.g. 1234.56 shows as "1.235" or "1,235" depending on culture.
-            h.TextTN.Text = item.TN.ToString("0,##");
+            // At most two decimals, e.g. 1234.567 shows as "1234.57" (culture's decimal mark).
+            h.TextTN.Text = item.TN.ToString("0.##");
             h.TextRevision.Text = item.Revision.HasValue ? item.Revision.Value.ToShortDateString() : "-";
             // Any other prevention value sets nothing, so a recycled row keeps the text and
             // colours of the site it showed before.
             switch (item.Prevencion)
             {
-                case Pajera.PrevencionType.Alto:
+                case Pajera.PrevencionType.Alta:
                     h.TextPrevencion.SetText(Resource.String.prevention_alta);
                     h.TextPrevencion.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_red));
                     ImageViewCompat.SetImageTintList(h.ImgPrevencion, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_red));
                     break;
 
-                case Pajera.PrevencionType.Medio:
+                case Pajera.PrevencionType.Media:
                     h.TextPrevencion.SetText(Resource.String.prevention_media);
                     h.TextPrevencion.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_amber));
                     ImageViewCompat.SetImageTintList(h.ImgPrevencion, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_amber));
                     break;
 
-                case Pajera.PrevencionType.Bajo:
+                case Pajera.PrevencionType.Baja:
                     h.TextPrevencion.SetText(Resource.String.prevention_baja);
                     h.TextPrevencion.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_green));
                     ImageViewCompat.SetImageTintList(h.ImgPrevencion, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_green));
@@ -114,13 +114,13 @@ namespace Ralsaren.Droid.UI.Features.Stores
             // Likewise a status outside these three leaves the previous row's tint on the icon.
             switch (item.Status)
             {
-                case Pajera.StatusType.Green:
+                case Pajera.StatusType.Active:
                     ImageViewCompat.SetImageTintList(h.ImgStatus, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_green));
                     break;
-                case Pajera.StatusType.Orange:
+                case Pajera.StatusType.Pending:
                     ImageViewCompat.SetImageTintList(h.ImgStatus, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_orange));
                     break;
-                case Pajera.StatusType.Red:
+                case Pajera.StatusType.Finish:
                     ImageViewCompat.SetImageTintList(h.ImgStatus, ContextCompat.GetColorStateList(context, Resource.Color.ralsaren_red));
                     break;
 

@@ -231,15 +231,15 @@ namespace Ralsaren.Droid.UI.Features.Stores
         /// </summary>
         private void ButtonPlant_Click(object sender, EventArgs e)
         {
-            Plants selectedPlant = Plants.Briviesca;
+            Plants selectedPlant = Plants.BRIVIE;
 
             if (sender.Equals(buttonMiajadasStrore))
             {
-                selectedPlant = Plants.Miajadas;
+                selectedPlant = Plants.MIAJAD;
             }
             else if (sender.Equals(buttonSanguesaStrore))
             {
-                selectedPlant = Plants.Sanguesa;
+                selectedPlant = Plants.BIOSAN;
             }
 
             presenter.PlantSelected(selectedPlant);
@@ -338,19 +338,19 @@ namespace Ralsaren.Droid.UI.Features.Stores
                 Android.Widget.TextView text2Status = null;
                 switch (plant)
                 {
-                    case Plants.Briviesca:
+                    case Plants.BRIVIE:
                         buttonBriviescaStrore.Enabled = false;
                         imgStatus = imgBriviescaStrore;
                         textStatus = textBriviescaStrore;
                         text2Status = textBriviesca2Strore;
                         break;
-                    case Plants.Miajadas:
+                    case Plants.MIAJAD:
                         buttonMiajadasStrore.Enabled = false;
                         imgStatus = imgMiajadasStrore;
                         textStatus = textMiajadasStrore;
                         text2Status = textMiajadas2Strore;
                         break;
-                    case Plants.Sanguesa:
+                    case Plants.BIOSAN:
                         buttonSanguesaStrore.Enabled = false;
                         imgStatus = imgSanguesaStrore;
                         textStatus = textSanguesaStrore;
@@ -382,7 +382,7 @@ namespace Ralsaren.Droid.UI.Features.Stores
         /// </summary>
         private void TextColumn_Click(object sender, EventArgs e)
         {
-            OrderOption orderSelected = OrderOption.Store;
+            OrderOption orderSelected = OrderOption.Almacen;
             if (sender.Equals(textPajera))
             {
                 orderSelected = OrderOption.Pajera;
@@ -397,11 +397,11 @@ namespace Ralsaren.Droid.UI.Features.Stores
             }
             else if (sender.Equals(textPaquetes))
             {
-                orderSelected = OrderOption.Packages;
+                orderSelected = OrderOption.Paquetes;
             }
             else if (sender.Equals(textTN))
             {
-                orderSelected = OrderOption.Weight;
+                orderSelected = OrderOption.TN;
             }
             else if (sender.Equals(textRevision))
             {
@@ -409,11 +409,11 @@ namespace Ralsaren.Droid.UI.Features.Stores
             }
             else if (sender.Equals(textPrevencion))
             {
-                orderSelected = OrderOption.Prevention;
+                orderSelected = OrderOption.Prevencion;
             }
             else if (sender.Equals(textStatus))
             {
-                orderSelected = OrderOption.Status;
+                orderSelected = OrderOption.Estado;
             }
 
             presenter.OrderClicked(orderSelected);
@@ -449,7 +449,7 @@ namespace Ralsaren.Droid.UI.Features.Stores
             Android.Widget.TextView textSelected = null;
             switch (selectedOrderOption)
             {
-                case OrderOption.Store:
+                case OrderOption.Almacen:
                     textSelected = textAlmacen;
                     break;
                 case OrderOption.Pajera:
@@ -461,19 +461,19 @@ namespace Ralsaren.Droid.UI.Features.Stores
                 case OrderOption.Provincia:
                     textSelected = textProvincia;
                     break;
-                case OrderOption.Packages:
+                case OrderOption.Paquetes:
                     textSelected = textPaquetes;
                     break;
-                case OrderOption.Weight:
+                case OrderOption.TN:
                     textSelected = textTN;
                     break;
                 case OrderOption.Revision:
                     textSelected = textRevision;
                     break;
-                case OrderOption.Prevention:
+                case OrderOption.Prevencion:
                     textSelected = textPrevencion;
                     break;
-                case OrderOption.Status:
+                case OrderOption.Estado:
                     textSelected = textStatus;
                     break;
             }
@@ -481,7 +481,7 @@ namespace Ralsaren.Droid.UI.Features.Stores
             {
                 textSelected.SetTextColor(ContextCompat.GetColorStateList(Context, 2131034162));
             }
-            if (selectedOrderType == OrderType.Asc)
+            if (selectedOrderType == OrderType.Ascending)
             {
                 if (textSelected != null)
                 {

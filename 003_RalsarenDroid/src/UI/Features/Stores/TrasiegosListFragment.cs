@@ -1,5 +1,5 @@
 using Ralsaren.Domain.Model;
-using Ralsaren.Domain.Model.Pajera;
+using static Ralsaren.Domain.Model.Pajera;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Presentation.UI.Features.Main;
 using Ralsaren.Presentation.UI.Features.TrasiegosList;
@@ -226,14 +226,14 @@ namespace Ralsaren.Droid.UI.Features.Stores
         void ButtonPlant_Click(object sender, EventArgs e)
         {
             // Briviesca is the default for any sender not matched below.
-            Plants plant = Plants.Briviesca;
+            Plants plant = Plants.BRIVIE;
             if (sender.Equals(buttonMiajadasList))
             {
-                plant = Plants.Miajadas;
+                plant = Plants.MIAJAD;
             }
             else if (sender.Equals(buttonSanguesaList))
             {
-                plant = Plants.Sanguesa;
+                plant = Plants.BIOSAN;
             }
             presenter.PlantSelected(plant);
             UpdatePlantsButton(plant);
@@ -331,17 +331,17 @@ namespace Ralsaren.Droid.UI.Features.Stores
                 TextView tv2 = null;
                 switch (plant)
                 {
-                    case Plants.Briviesca:
+                    case Plants.BRIVIE:
                         this.buttonBriviescaList.Enabled = false;
                         imgPlanta = imgBriviescaList;
                         tv1 = textBriviescaList; tv2 = textBriviesca2List;
                         break;
-                    case Plants.Miajadas:
+                    case Plants.MIAJAD:
                         this.buttonMiajadasList.Enabled = false;
                         imgPlanta = imgMiajadasList;
                         tv1 = textMiajadasList; tv2 = textMiajadas2List;
                         break;
-                    case Plants.Sanguesa:
+                    case Plants.BIOSAN:
                         this.buttonSanguesaList.Enabled = false;
                         imgPlanta = imgSanguesaList;
                         tv1 = textSanguesaList; tv2 = textSanguesa2List;
@@ -361,30 +361,30 @@ namespace Ralsaren.Droid.UI.Features.Stores
         private void TextColumn_Click(object sender, EventArgs e)
         {
             // Ticket number is the default when the sender matches no column header.
-            TrasiegosListPresenter.OrderOption orderOption = TrasiegosListPresenter.OrderOption.ID;
+            TrasiegosListPresenter.OrderOption orderOption = TrasiegosListPresenter.OrderOption.IdTicket;
             if (sender.Equals(textCreate))
             {
-                orderOption = TrasiegosListPresenter.OrderOption.CREATE;
+                orderOption = TrasiegosListPresenter.OrderOption.Creacion;
             }
             else if (sender.Equals(textCompany))
             {
-                orderOption = TrasiegosListPresenter.OrderOption.COMPANY;
+                orderOption = TrasiegosListPresenter.OrderOption.Empresa;
             }
             else if (sender.Equals(textBiomasa))
             {
-                orderOption = TrasiegosListPresenter.OrderOption.BIOMASA;
+                orderOption = TrasiegosListPresenter.OrderOption.TipoBiomasa;
             }
             else if (sender.Equals(textPacas))
             {
-                orderOption = TrasiegosListPresenter.OrderOption.PACAS;
+                orderOption = TrasiegosListPresenter.OrderOption.Pacas;
             }
             else if (sender.Equals(textPaquete))
             {
-                orderOption = TrasiegosListPresenter.OrderOption.PAQUETE;
+                orderOption = TrasiegosListPresenter.OrderOption.TipoPaquete;
             }
             else if (sender.Equals(textDestino))
             {
-                orderOption = TrasiegosListPresenter.OrderOption.DESTINO;
+                orderOption = TrasiegosListPresenter.OrderOption.Destino;
             }
             presenter.OrderClicked(orderOption);
         }
@@ -418,32 +418,32 @@ namespace Ralsaren.Droid.UI.Features.Stores
             TextView tv = null;
             switch (selectedOrderOption)
             {
-                case TrasiegosListPresenter.OrderOption.ID:
+                case TrasiegosListPresenter.OrderOption.IdTicket:
                     tv = textTicket;
                     break;
-                case TrasiegosListPresenter.OrderOption.CREATE:
+                case TrasiegosListPresenter.OrderOption.Creacion:
                     tv = textCreate;
                     break;
-                case TrasiegosListPresenter.OrderOption.COMPANY:
+                case TrasiegosListPresenter.OrderOption.Empresa:
                     tv = textCompany;
                     break;
-                case TrasiegosListPresenter.OrderOption.BIOMASA:
+                case TrasiegosListPresenter.OrderOption.TipoBiomasa:
                     tv = textBiomasa;
                     break;
-                case TrasiegosListPresenter.OrderOption.PACAS:
+                case TrasiegosListPresenter.OrderOption.Pacas:
                     tv = textPacas;
                     break;
-                case TrasiegosListPresenter.OrderOption.PAQUETE:
+                case TrasiegosListPresenter.OrderOption.TipoPaquete:
                     tv = textPaquete;
                     break;
-                case TrasiegosListPresenter.OrderOption.DESTINO:
+                case TrasiegosListPresenter.OrderOption.Destino:
                     tv = textDestino;
                     break;
             }
 
             if (tv != null) tv.SetTextColor(ContextCompat.GetColorStateList(this.Context, Resource.Color.colorPrimary));
 
-            if (selectedOrderType == TrasiegosListPresenter.OrderType.ASC)
+            if (selectedOrderType == TrasiegosListPresenter.OrderType.Ascending)
             {
                 // ASC shows the descending arrow and other types the ascending one, so the icon
                 // points to what the next tap gives.

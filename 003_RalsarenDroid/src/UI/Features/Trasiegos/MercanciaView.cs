@@ -16,7 +16,6 @@ using Ralsaren.Droid.UI.Controls;
 using Ralsaren.Presentation.UI.Features.Trasiegos;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain.Model;
-using Ralsaren.Presentation.Infrastructure;
 
 namespace Ralsaren.Droid.UI.Features.Trasiegos
 {
@@ -194,7 +193,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
             this.selectedMode = selectedMode;
             this.selectedTipo = selectedTipo;
 
-            if (selectedMode == TrasiegosPresenter.TrasiegosMode.Salida)
+            if (selectedMode == TrasiegosPresenter.TrasiegosMode.DESCARGA)
             {
                 layoutNave.Visibility = ViewStates.Visible;
             }
@@ -250,7 +249,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                 return "check_trasiegos";
             // Salida requires kilos and humidity. The per-bale weight is derived and is not
             // checked.
-            if (selectedMode == TrasiegosPresenter.TrasiegosMode.Salida)
+            if (selectedMode == TrasiegosPresenter.TrasiegosMode.DESCARGA)
             {
                 if (!info.KilosDescargados.HasValue)
                     return "check_trasiegos";
@@ -312,7 +311,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                 editDestino.Enabled = false;
                 editPacas.Enabled = false;
 
-                if (selectedMode == TrasiegosPresenter.TrasiegosMode.Salida)
+                if (selectedMode == TrasiegosPresenter.TrasiegosMode.DESCARGA)
                 {
                     editPesoKg.SetValue(selectedTrasiego.KilosDescargados);
                     editHumedad.SetValue(selectedTrasiego.Humedad);

@@ -17,7 +17,6 @@ using Ralsaren.Presentation.UI.Features.Trasiegos;
 using Ralsaren.Domain.Model.StoreModel;
 using Ralsaren.Domain.Model;
 using Ralsaren.Domain.Utils;
-using Ralsaren.Presentation.Infrastructure;
 
 namespace Ralsaren.Droid.UI.Features.Trasiegos
 {
@@ -192,12 +191,12 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
             this.selectedTipo = selectedTipo;
 
             // Invisible keeps the crane operator row's space in the layout, unlike Gone.
-            if (selectedMode == TrasiegosPresenter.TrasiegosMode.Recolocar)
+            if (selectedMode == TrasiegosPresenter.TrasiegosMode.RECOLOCAR)
             {
                 layoutGruista.Visibility = ViewStates.Invisible;
             }
 
-            if (selectedMode == TrasiegosPresenter.TrasiegosMode.Salida)
+            if (selectedMode == TrasiegosPresenter.TrasiegosMode.DESCARGA)
             {
                 layoutTipoDescarga.Visibility = ViewStates.Visible;
             }
@@ -248,7 +247,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                 return "check_trasiegos";
             // Salida needs an unloading type with IsNave set. Nave additionally needs plate,
             // unloading origin, kilos and humidity.
-            if (selectedMode == TrasiegosPresenter.TrasiegosMode.Salida)
+            if (selectedMode == TrasiegosPresenter.TrasiegosMode.DESCARGA)
             {
                 if (tipoDescarga == null || !tipoDescarga.IsNave.HasValue)
                     return "check_trasiegos";

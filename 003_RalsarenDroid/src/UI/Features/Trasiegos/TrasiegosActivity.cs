@@ -1,7 +1,6 @@
 using Android.App;
 using AndroidX.Fragment.App;
 using Droid.UI;
-using Droid.UI.Features.Default;
 using Presentation.UI.Base;
 
 namespace Ralsaren.Droid.UI.Features.Trasiegos

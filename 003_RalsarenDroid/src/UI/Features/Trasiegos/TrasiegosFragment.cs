@@ -27,7 +27,7 @@ using Android;
 using static Ralsaren.Presentation.UI.Features.Trasiegos.TrasiegosPresenter;
 using Ralsaren.Domain;
 using Android.App;
-using Ralsaren.Domain.Model.Pajera;
+using static Ralsaren.Domain.Model.Pajera;
 using AndroidX.Core.View;
 using Android.Text.Method;
 using Ralsaren.Domain.Model.StoreModel;
@@ -101,8 +101,8 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
         /// These defaults are what the first SetMasterData call shows until the presenter sets a
         /// mode and tipo.
         /// </summary>
-        private TrasiegosMode selectedMode = TrasiegosMode.Descarga;
-        private TrasiegosTipo selectedTipo = TrasiegosTipo.Proveedor;
+        private TrasiegosMode selectedMode = TrasiegosMode.DESCARGA;
+        private TrasiegosTipo selectedTipo = TrasiegosTipo.PROVEEDOR;
 
         private View buttonBack;
         private View block;
@@ -197,11 +197,11 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
         /// </summary>
         private void ButtonPlant_Click(object sender, EventArgs e)
         {
-            Plants plant = Plants.Briviesca;
+            Plants plant = Plants.BRIVIE;
             if (sender.Equals(buttonMiajadas))
-                plant = Plants.Miajadas;
+                plant = Plants.MIAJAD;
             else if (sender.Equals(buttonSanguesa))
-                plant = Plants.Sanguesa;
+                plant = Plants.BIOSAN;
 
             presenter.PlantSelected(plant);
             // The buttons are updated locally as well as through the presenter, so the highlight
@@ -215,13 +215,13 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
         /// </summary>
         private void ButtonMode_Click(object sender, EventArgs e)
         {
-            TrasiegosMode mode = TrasiegosMode.Descarga;
+            TrasiegosMode mode = TrasiegosMode.DESCARGA;
             if (sender.Equals(buttonCambiar))
-                mode = TrasiegosMode.Cambio;
+                mode = TrasiegosMode.CAMBIAR;
             else if (sender.Equals(buttonRecolocar))
-                mode = TrasiegosMode.Recolocado;
+                mode = TrasiegosMode.RECOLOCAR;
             else if (sender.Equals(buttonCompletar))
-                mode = TrasiegosMode.Completado;
+                mode = TrasiegosMode.COMPLETAR;
             scrollView.ScrollTo(0, 0);
 
             presenter.ModeSelected(mode);
@@ -230,9 +230,9 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
 
         private void ButtonTipo_Click(object sender, EventArgs e)
         {
-            TrasiegosTipo tipo = TrasiegosTipo.Proveedor;
+            TrasiegosTipo tipo = TrasiegosTipo.PROVEEDOR;
             if (sender.Equals(buttonMercancia))
-                tipo = TrasiegosTipo.Mercancia;
+                tipo = TrasiegosTipo.MERCANCIA;
             scrollView.ScrollTo(0, 0);
 
             presenter.TipoSelected(tipo);
@@ -280,19 +280,19 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
             TextView text2 = null;
             switch (plant)
             {
-                case Plants.Briviesca:
+                case Plants.BRIVIE:
                     buttonBriviesca.Enabled = false;
                     img = imgBriviesca;
                     text = textBriviesca;
                     text2 = textBriviesca2;
                     break;
-                case Plants.Miajadas:
+                case Plants.MIAJAD:
                     buttonMiajadas.Enabled = false;
                     img = imgMiajadas;
                     text = textMiajadas;
                     text2 = textMiajadas2;
                     break;
-                case Plants.Sanguesa:
+                case Plants.BIOSAN:
                     buttonSanguesa.Enabled = false;
                     img = imgSanguesa;
                     text = textSanguesa;
@@ -332,22 +332,22 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
             TextView text = null;
             switch (mode)
             {
-                case TrasiegosMode.Descarga:
+                case TrasiegosMode.DESCARGA:
                     buttonDescarga.Enabled = false;
                     img = imgDescarga;
                     text = textDescarga;
                     break;
-                case TrasiegosMode.Cambio:
+                case TrasiegosMode.CAMBIAR:
                     buttonCambiar.Enabled = false;
                     img = imgCambiar;
                     text = textCambiar;
                     break;
-                case TrasiegosMode.Recolocado:
+                case TrasiegosMode.RECOLOCAR:
                     buttonRecolocar.Enabled = false;
                     img = imgRecolocar;
                     text = textRecolocar;
                     break;
-                case TrasiegosMode.Completado:
+                case TrasiegosMode.COMPLETAR:
                     buttonCompletar.Enabled = false;
                     img = imgCompletar;
                     text = textCompletar;
@@ -374,12 +374,12 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
 
             switch (tipo)
             {
-                case TrasiegosTipo.Proveedor:
+                case TrasiegosTipo.PROVEEDOR:
                     buttonProveedor.Enabled = false;
                     textProveedor.SetTypeface(null, TypefaceStyle.Bold);
                     indicatorProveedor.Visibility = ViewStates.Visible;
                     break;
-                case TrasiegosTipo.Mercancia:
+                case TrasiegosTipo.MERCANCIA:
                     buttonMercancia.Enabled = false;
                     textMercancia.SetTypeface(null, TypefaceStyle.Bold);
                     indicatorMercancia.Visibility = ViewStates.Visible;
@@ -406,18 +406,18 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
             UpdateModeButton(selectedMode);
             switch (selectedMode)
             {
-                case TrasiegosMode.Descarga:
+                case TrasiegosMode.DESCARGA:
                     UpdateTipoButton(selectedTipo);
                     layoutTipo.Visibility = ViewStates.Visible;
                     switch (selectedTipo)
                     {
-                        case TrasiegosTipo.Mercancia:
+                        case TrasiegosTipo.MERCANCIA:
                             mercanciaView = new MercanciaView(Context);
                             mercanciaView.SetModeAndType(selectedMode, selectedTipo);
                             mercanciaView.SetMasterData(empresas, matriculas, chofers, tiposBiomasa, tiposPaca, gruistas, origenes, sitios, tiposDescarga);
                             trasiegosContent.AddView(mercanciaView);
                             break;
-                        case TrasiegosTipo.Proveedor:
+                        case TrasiegosTipo.PROVEEDOR:
                             proveedorView = new ProveedorView(Context);
                             proveedorView.SetModeAndType(selectedMode, selectedTipo);
                             proveedorView.SetMasterData(empresas, matriculas, chofers, tiposBiomasa, tiposPaca, gruistas, origenes, sitios, tiposDescarga);
@@ -425,18 +425,18 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                             break;
                     }
                     break;
-                case TrasiegosMode.Cambio:
+                case TrasiegosMode.CAMBIAR:
                     UpdateTipoButton(selectedTipo);
                     layoutTipo.Visibility = ViewStates.Visible;
                     switch (selectedTipo)
                     {
-                        case TrasiegosTipo.Mercancia:
+                        case TrasiegosTipo.MERCANCIA:
                             mercanciaView = new MercanciaView(Context);
                             mercanciaView.SetModeAndType(selectedMode, selectedTipo);
                             mercanciaView.SetMasterData(empresas, matriculas, chofers, tiposBiomasa, tiposPaca, gruistas, origenes, sitios, tiposDescarga);
                             trasiegosContent.AddView(mercanciaView);
                             break;
-                        case TrasiegosTipo.Proveedor:
+                        case TrasiegosTipo.PROVEEDOR:
                             proveedorView = new ProveedorView(Context);
                             proveedorView.SetModeAndType(selectedMode, selectedTipo);
                             proveedorView.SetMasterData(empresas, matriculas, chofers, tiposBiomasa, tiposPaca, gruistas, origenes, sitios, tiposDescarga);
@@ -444,7 +444,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                             break;
                     }
                     break;
-                case TrasiegosMode.Recolocado:
+                case TrasiegosMode.RECOLOCAR:
                     UpdateTipoButton(selectedTipo);
                     layoutTipo.Visibility = ViewStates.Gone;
 
@@ -453,7 +453,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                     proveedorView.SetMasterData(empresas, matriculas, chofers, tiposBiomasa, tiposPaca, gruistas, origenes, sitios, tiposDescarga);
                     trasiegosContent.AddView(proveedorView);
                     break;
-                case TrasiegosMode.Completado:
+                case TrasiegosMode.COMPLETAR:
                     UpdateTipoButton(selectedTipo);
                     layoutTipo.Visibility = ViewStates.Gone;
 
@@ -629,32 +629,32 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
         {
             switch (selectedMode)
             {
-                case TrasiegosMode.Descarga:
+                case TrasiegosMode.DESCARGA:
                     info.TipoTrasiego = 1;
                     switch (selectedTipo)
                     {
-                        case TrasiegosTipo.Mercancia:
+                        case TrasiegosTipo.MERCANCIA:
                             return mercanciaView.CheckAndFill(info);
-                        case TrasiegosTipo.Proveedor:
+                        case TrasiegosTipo.PROVEEDOR:
                             return proveedorView.CheckAndFill(info, false);
                     }
                     break;
-                case TrasiegosMode.Cambio:
+                case TrasiegosMode.CAMBIAR:
                     info.TipoTrasiego = 2;
                     switch (selectedTipo)
                     {
-                        case TrasiegosTipo.Mercancia:
+                        case TrasiegosTipo.MERCANCIA:
                             return mercanciaView.CheckAndFill(info);
-                        case TrasiegosTipo.Proveedor:
+                        case TrasiegosTipo.PROVEEDOR:
                             return proveedorView.CheckAndFill(info, false);
                     }
                     break;
-                case TrasiegosMode.Recolocado:
+                case TrasiegosMode.RECOLOCAR:
                     info.TipoTrasiego = 3;
                     // Recolocado passes true so the provider form validates in relocation mode;
                     // Descarga and Cambio pass false.
                     return proveedorView.CheckAndFill(info, true);
-                case TrasiegosMode.Completado:
+                case TrasiegosMode.COMPLETAR:
                     info.TipoTrasiego = 4;
                     return mercanciaView.CheckAndFill(info);
             }
@@ -711,32 +711,32 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
 
             switch (selectedMode)
             {
-                case TrasiegosMode.Descarga:
+                case TrasiegosMode.DESCARGA:
                     switch (selectedTipo)
                     {
-                        case TrasiegosTipo.Proveedor:
+                        case TrasiegosTipo.PROVEEDOR:
                             proveedorView.SetTrasiego(selectedTrasiego);
                             break;
-                        case TrasiegosTipo.Mercancia:
+                        case TrasiegosTipo.MERCANCIA:
                             mercanciaView.SetTrasiego(selectedTrasiego);
                             break;
                     }
                     break;
-                case TrasiegosMode.Cambio:
+                case TrasiegosMode.CAMBIAR:
                     switch (selectedTipo)
                     {
-                        case TrasiegosTipo.Proveedor:
+                        case TrasiegosTipo.PROVEEDOR:
                             proveedorView.SetTrasiego(selectedTrasiego);
                             break;
-                        case TrasiegosTipo.Mercancia:
+                        case TrasiegosTipo.MERCANCIA:
                             mercanciaView.SetTrasiego(selectedTrasiego);
                             break;
                     }
                     break;
-                case TrasiegosMode.Recolocado:
+                case TrasiegosMode.RECOLOCAR:
                     proveedorView.SetTrasiego(selectedTrasiego);
                     break;
-                case TrasiegosMode.Completado:
+                case TrasiegosMode.COMPLETAR:
                     mercanciaView.SetTrasiego(selectedTrasiego);
                     break;
             }
