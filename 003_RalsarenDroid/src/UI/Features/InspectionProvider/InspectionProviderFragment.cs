@@ -1525,19 +1525,19 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
         /// </summary>
         public String CheckAndFillQuality(Ralsaren.Domain.Model.Provider provider)
         {
-            provider.PROV_HUMEDAD = editHumedad.Text.Length > 0 ? StringUtils.ToDouble(editHumedad.Text) : (double?)null; ;
-            provider.PROV_CENIZAS = editCeniza.Text.Length > 0 ? StringUtils.ToDouble(editCeniza.Text) :  (double?)null;
-            provider.PROV_CARBONO = editCarbono.Text.Length > 0 ? StringUtils.ToDouble(editCarbono.Text) :  (double?)null;
-            provider.PROV_HIDROGENO = editHidrogeno.Text.Length > 0 ? StringUtils.ToDouble(editHidrogeno.Text) :  (double?)null;
-            provider.PROV_NITROGENO = editNitrogeno.Text.Length > 0 ? StringUtils.ToDouble(editNitrogeno.Text) : (double?)null;
-            provider.PROV_AZUFRE = editAzufre.Text.Length > 0 ? StringUtils.ToDouble(editAzufre.Text) :  (double?)null;
-            provider.PROV_CLORO = editCloro.Text.Length > 0 ? StringUtils.ToDouble(editCloro.Text) :  (double?)null;
-            provider.PROV_OXIGENO = editOxigeno.Text.Length > 0 ? StringUtils.ToDouble(editOxigeno.Text) :  (double?)null;
-            provider.PROV_PCS = editPcs.Text.Length > 0 ? StringUtils.ToDouble(editPcs.Text) :  (double?)null;
-            provider.PROV_PCSX = editPcsx.Text.Length > 0 ? StringUtils.ToDouble(editPcsx.Text) :  (double?)null;
-            provider.PROV_PCI = editPci.Text.Length > 0 ? StringUtils.ToDouble(editPci.Text) :  (double?)null;
-            provider.PROV_PCIX = editPcix.Text.Length > 0 ? StringUtils.ToDouble(editPcix.Text) :  (double?)null;
-            provider.PROV_VOLATILES = editVolatiles.Text.Length > 0 ? StringUtils.ToDouble(editVolatiles.Text) :  (double?)null;
+            provider.PROV_HUMEDAD = editHumedad.Text.Length > 0 ? editHumedad.GetValue() : (double?)null; ;
+            provider.PROV_CENIZAS = editCeniza.Text.Length > 0 ? editCeniza.GetValue() :  (double?)null;
+            provider.PROV_CARBONO = editCarbono.Text.Length > 0 ? editCarbono.GetValue() :  (double?)null;
+            provider.PROV_HIDROGENO = editHidrogeno.Text.Length > 0 ? editHidrogeno.GetValue() :  (double?)null;
+            provider.PROV_NITROGENO = editNitrogeno.Text.Length > 0 ? editNitrogeno.GetValue() : (double?)null;
+            provider.PROV_AZUFRE = editAzufre.Text.Length > 0 ? editAzufre.GetValue() :  (double?)null;
+            provider.PROV_CLORO = editCloro.Text.Length > 0 ? editCloro.GetValue() :  (double?)null;
+            provider.PROV_OXIGENO = editOxigeno.Text.Length > 0 ? editOxigeno.GetValue() :  (double?)null;
+            provider.PROV_PCS = editPcs.Text.Length > 0 ? editPcs.GetValue() :  (double?)null;
+            provider.PROV_PCSX = editPcsx.Text.Length > 0 ? editPcsx.GetValue() :  (double?)null;
+            provider.PROV_PCI = editPci.Text.Length > 0 ? editPci.GetValue() :  (double?)null;
+            provider.PROV_PCIX = editPcix.Text.Length > 0 ? editPcix.GetValue() :  (double?)null;
+            provider.PROV_VOLATILES = editVolatiles.Text.Length > 0 ? editVolatiles.GetValue() :  (double?)null;
             // An unchecked box is written as "N", never null, so saving always sets this field.
             provider.PROV_CERTIFSOSTENIBLE = editCertificado.Checked ? "S" : "N";
 

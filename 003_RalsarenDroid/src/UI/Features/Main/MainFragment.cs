@@ -462,6 +462,8 @@ namespace Ralsaren.Droid.UI.Features.Main
             textFinish.Text = (finish).ToString();
 
             drawerLayout.OpenDrawer(contentMap);
+            // The provider map hides the counts panel; the store map shows it again.
+            layoutMap.Visibility = ViewStates.Visible;
 
             // If the map is not ready yet, only the counts and the drawer are updated, and no
             // markers are drawn.
