@@ -70,6 +70,7 @@ namespace AndroidStandIn
         // As Android starts an app: the [Application] class, its OnCreate, then the launcher activity, all on the UI thread.
         public static void Boot(Assembly app)
         {
+            offline ??= System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(new NoNetwork());
             App = app;
             ResourceTable.App = app;
             PackageName = app.GetName().Name.ToLowerInvariant();
@@ -436,6 +437,23 @@ namespace AndroidStandIn
             Network = kind;
             Activities.Broadcast(new Intent(Android.Net.ConnectivityManager.ConnectivityAction));
         });
+
+        // With no network the app's HTTP requests fail before they leave, as Android's handler fails them
+        // (java.net.UnknownHostException), so what the app sends stays queued. Requests on their way keep Settle waiting.
+        static IDisposable offline;
+        sealed class NoNetwork : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            public void OnNext(System.Diagnostics.DiagnosticListener l) { if (l.Name == "HttpHandlerDiagnosticListener") l.Subscribe(this); }
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (Network == "none" && e.Key == "System.Net.Http.HttpRequestOut.Start")
+                    throw new System.Net.Http.HttpRequestException("Unable to resolve host \"" + (e.Value?.GetType().GetProperty("Request")?.GetValue(e.Value) as System.Net.Http.HttpRequestMessage)?.RequestUri?.Host + "\": No address associated with hostname");
+                if (e.Key == "System.Net.Http.HttpRequestOut.Start") UiLoop.Instance.Request(1);
+                if (e.Key == "System.Net.Http.HttpRequestOut.Stop") UiLoop.Instance.Request(-1);
+            }
+            public void OnCompleted() { }
+            public void OnError(Exception error) { }
+        }
 
         static Android.Gms.Maps.GoogleMap Map() =>
             MapFragments.LastOrDefault(f => f.IsAdded && f.Activity == Activities.Top)?.Map ?? throw new InvalidOperationException("no map on screen");

@@ -30,7 +30,7 @@ namespace AndroidStandIn
         readonly ConcurrentDictionary<object, DateTime> timers = new ConcurrentDictionary<object, DateTime>();
         readonly Stopwatch clock = Stopwatch.StartNew();
         Thread thread;
-        int busy, asyncOps;
+        int busy, asyncOps, requests;
         long lastActivity;
 
         internal bool IsUiThread => Thread.CurrentThread == thread;
@@ -78,6 +78,8 @@ namespace AndroidStandIn
         public override void OperationStarted() { Interlocked.Increment(ref asyncOps); Touch(); }
         public override void OperationCompleted() { Interlocked.Decrement(ref asyncOps); Touch(); }
         public override SynchronizationContext CreateCopy() => this;
+        // HTTP requests on their way count as work, as their answers come back to the UI thread.
+        internal void Request(int delta) { Interlocked.Add(ref requests, delta); Touch(); }
 
         internal T Invoke<T>(Func<T> f)
         {
@@ -88,14 +90,14 @@ namespace AndroidStandIn
         }
 
         // Settled: nothing queued or running, no timer due before the deadline, no queued thread-pool work,
-        // and quiet for a moment (longer while an async handler is still awaiting).
+        // no HTTP request on its way, and quiet for a moment (longer while an async handler is still awaiting).
         internal bool Settle(TimeSpan max)
         {
             var deadline = DateTime.UtcNow + max;
             while (DateTime.UtcNow < deadline)
             {
                 Thread.Sleep(20);
-                bool active = queue.Count > 0 || Volatile.Read(ref busy) == 1 || ThreadPool.PendingWorkItemCount > 0
+                bool active = queue.Count > 0 || Volatile.Read(ref busy) == 1 || Volatile.Read(ref requests) > 0 || ThreadPool.PendingWorkItemCount > 0
                     || timers.Values.Any(due => due <= deadline);
                 if (active) { Touch(); continue; }
                 long quiet = clock.ElapsedMilliseconds - Interlocked.Read(ref lastActivity);
