@@ -21,9 +21,6 @@ public class JobsMainTests
     static void StartAdmin()
     {
         TestDevice.Start(Admin);
-        if (TestDevice.Screen.Contains("Marta Administradora")) return;
-        Tap("buttonLogout");
-        Button("Sí");
         Assert.Contains("Marta Administradora", TestDevice.Screen);
     }
 

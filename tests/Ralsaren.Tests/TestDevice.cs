@@ -33,6 +33,12 @@ public static class TestDevice
         DeviceRuntime.Boot(typeof(Ralsaren.Droid.RalsarenApplication).Assembly);
         Booted = true;
         Settle();
+        // A session saved by another account is left through the app's own logout; Login then signs in this one.
+        if (account != null && Locator.Current.GetService<Ralsaren.Domain.Model.AppSession>().User != account && DeviceRuntime.TopActivity is Ralsaren.Droid.UI.Features.Main.MainActivity)
+        {
+            Do(() => DeviceRuntime.Tap("buttonLogout"));
+            Do(() => DeviceRuntime.PressDialogButton("Sí"));
+        }
     }
 
     public static T Get<T>()
