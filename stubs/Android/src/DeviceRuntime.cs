@@ -181,8 +181,11 @@ namespace AndroidStandIn
             return item >= 0 && item < shown.Count ? shown[item.Value] : null;
         }
 
+        // "name:N" is the N-th shown view of that name (e.g. a field of the second sub-store row).
         static View Need(string idName, int? item = null)
         {
+            var colon = idName.LastIndexOf(':');
+            if (item == null && colon > 0 && int.TryParse(idName.Substring(colon + 1), out var nth)) { idName = idName.Substring(0, colon); item = nth; }
             var v = Find(idName, item) ?? throw new InvalidOperationException("no view \"" + idName + "\"" + (item != null ? " item " + item : "") + " on screen");
             if (!Shown(v)) throw new InvalidOperationException(idName + " is not visible");
             if (!v.Enabled) throw new InvalidOperationException(idName + " is disabled");

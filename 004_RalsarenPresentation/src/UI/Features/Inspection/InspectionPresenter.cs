@@ -273,6 +273,11 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                                     break;
                             }
                             break;
+                        // The data sheet each save appends (CreateAttachedDataSheet) is a PDF;
+                        // without its extension the name lost its dot on every load and save.
+                        case AdjuntoInfo.AdjuntoType.Ficha:
+                            info.Extension = "pdf";
+                            break;
                         case AdjuntoInfo.AdjuntoType.Dibujo:
                             info.Extension = "jpg";
                             info.Text = adj.DgadTexto;
