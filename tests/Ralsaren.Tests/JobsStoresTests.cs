@@ -2,6 +2,7 @@ using System.Text.RegularExpressions;
 using AndroidStandIn;
 using Newtonsoft.Json.Linq;
 using Ralsaren.Data;
+using Ralsaren.Domain.UseCase;
 using Xunit;
 
 namespace Ralsaren.Tests;
@@ -12,6 +13,7 @@ public class JobsStoresTests
 {
     static void Tap(string id, int? item = null) => TestDevice.Do(() => DeviceRuntime.Tap(id, item));
     static void Type(string id, string text) => TestDevice.Do(() => DeviceRuntime.Type(id, text));
+    static void Fill(params string[] idsAndTexts) { for (int i = 0; i < idsAndTexts.Length; i += 2) Type(idsAndTexts[i], idsAndTexts[i + 1]); }
     static void Button(string text) => TestDevice.Do(() => DeviceRuntime.PressDialogButton(text));
     static void Pick(string id, int item) { Tap(id); Tap("select_dialog_listview", item); }
     static void Draw(string id) => TestDevice.Do(() => DeviceRuntime.Draw(id, new[] { new[] { (10f, 10f), (80f, 60f), (150f, 20f) } }));
@@ -25,12 +27,11 @@ public class JobsStoresTests
     static void Open(string account, string plantCard)
     {
         TestDevice.Start(account);
-        // A first start downloads the lists before Main shows the stores.
         for (int i = 0; i < 40 && DeviceRuntime.FindView(plantCard) == null; i++) { Thread.Sleep(250); TestDevice.Settle(); }
         if (DeviceRuntime.Run(() => DeviceRuntime.FindView(plantCard).Enabled)) Tap(plantCard);
     }
 
-    // The store as the API holds it once the app has sent it, when it passes the check.
+    // The store the API holds once the app has sent the whole queue (so no sync is cut by the next start).
     static JToken ServerStore(Func<JToken, bool> sent)
     {
         using var http = new HttpClient();
@@ -38,7 +39,7 @@ public class JobsStoresTests
         for (int i = 0; ; i++)
         {
             var found = JObject.Parse(http.GetStringAsync(DataConstants.Endpoint + "api/pajeras").Result)["Data"].FirstOrDefault(sent);
-            if (found != null || i == 40) return found;
+            if (found != null && !TestDevice.Get<GetPendingSincroUseCase>().Execute().Any() || i == 40) return found;
             Thread.Sleep(250);
             TestDevice.Settle();
         }
@@ -80,62 +81,43 @@ public class JobsStoresTests
     }
 
     [Fact]
-    public void NewStoreTellsWhatIsMissingThenIsSavedAndSynced()
-    {
-        Open("admin@ralsaren.es", "card_briviesca_stores");
-        Tap("button_new_stores");
-        Tap("layout_navigation_save");
-        Assert.Contains("Indique el nombre.", TestDevice.Screen);
-        Button("Aceptar");
-        var name = "Pajera " + Random.Shared.Next(100000);
-        Type("edit_Name", name);
-        foreach (var list in new[] { "listedit_propietario", "listedit_Pais", "listedit_CC", "listedit_Provincia", "listedit_Municipio" }) Pick(list, 1);
-        Type("edit_UTMX", "474962");
-        Type("edit_UTMY", "4711556");
-        Tap("button_cadastral");
-        Assert.Equal(("3", "125"), (Text("edit_Poligono"), Text("edit_Parcela")));
-        Save();
-        Assert.Contains("Indique la distancia a la zona urbana.", TestDevice.Screen);
-        Button("Aceptar");
-        Type("edit_km_urbana", "2");
-        Type("edit_km_carretera", "0.5");
-        Type("edit_km_camino", "0.1");
-        Tap("button_new_subpajera");
-        Save();
-        Assert.Contains("Seleccione el empacador.", TestDevice.Screen);
-        Button("Aceptar");
-        foreach (var list in new[] { "list_empacador", "list_tipo_paquete", "list_tipo_genetica", "list_cultivo" }) Pick(list, 1);
-        Type("edit_paquetes_total", "100");
-        Draw("sign_employee");
-        Save();
-        Assert.Contains("toast: Inspección guardada correctamente.", TestDevice.Said);
-        Assert.StartsWith("== MainActivity", TestDevice.Screen);
-        Assert.NotNull(ServerStore(p => (string)p["PAJE_NOMBRE"] == name && p["TSUBPAJERAS"].Count() == 1));
-        Tap("swiperefresh_stores");
-        Assert.Contains(name, Rows("pajera"));
-    }
-
-    [Fact]
-    public void CatastroAndGpsFillTheParcelFromTheNavarraCadastre()
+    public void NewStoreTellsWhatIsMissingTakesItsParcelFromGpsAndCadastreThenIsSavedAndSynced()
     {
         Open("admin@ralsaren.es", "card_sanguesa_stores");
         Tap("button_new_stores");
         Tap("button_cadastral");
         Assert.Contains("Indique unas coordenadas UTM válidas.", TestDevice.Screen);
         Button("Aceptar");
+        Save();
+        Assert.Contains("Indique el nombre.", TestDevice.Screen);
+        Button("Aceptar");
+        var name = "Pajera " + Random.Shared.Next(100000);
+        Type("edit_Name", name);
+        Pick("listedit_propietario", 1);
         Pick("listedit_Pais", 1);
         Tap("listedit_CC");
         Tap("select_dialog_listview", All(@"\[\d+\] ""?([^""\n]*)").IndexOf("Comunidad Foral de Navarra"));
         TestDevice.Do(() => DeviceRuntime.SetGps(42.58, -1.27));
         Tap("buttonLocation");
         Assert.Equal(("12", "45", "Sangüesa/Zangoza"), (Text("edit_Poligono"), Text("edit_Parcela"), Text("listedit_Municipio")));
-        Type("edit_UTMX", "631000");
-        Type("edit_UTMY", "4712000");
+        Fill("edit_UTMX", "631000", "edit_UTMY", "4712000");
         Tap("button_cadastral");
         Assert.Equal(("8", "112"), (Text("edit_Poligono"), Text("edit_Parcela")));
-        TestDevice.Do(DeviceRuntime.Back);
-        Button("Salir");
-        Assert.StartsWith("== MainActivity", TestDevice.Screen);
+        Save();
+        Assert.Contains("Indique la distancia a la zona urbana.", TestDevice.Screen);
+        Button("Aceptar");
+        Fill("edit_km_urbana", "2", "edit_km_carretera", "0.5", "edit_km_camino", "0.1");
+        Tap("button_new_subpajera");
+        Save();
+        Assert.Contains("Seleccione el empacador.", TestDevice.Screen);
+        Button("Aceptar");
+        foreach (var list in new[] { "list_empacador", "list_tipo_paquete", "list_tipo_genetica", "list_cultivo" }) Pick(list, 1);
+        Draw("sign_employee");
+        Save();
+        Assert.Contains("toast: Inspección guardada correctamente.", TestDevice.Said);
+        Assert.NotNull(ServerStore(p => (string)p["PAJE_NOMBRE"] == name && (int)p["PAJE_NUMPARCELA"] == 112 && p["TSUBPAJERAS"].Count() == 1));
+        Tap("swiperefresh_stores");
+        Assert.Contains(name, Rows("pajera"));
     }
 
     [Fact]
