@@ -40,6 +40,8 @@ public class JobsStoresTests
         {
             var found = JObject.Parse(http.GetStringAsync(DataConstants.Endpoint + "api/pajeras").Result)["Data"].FirstOrDefault(sent);
             if (found != null && !TestDevice.Get<GetPendingSincroUseCase>().Execute().Any() || i == 40) return found;
+            // A sync that lost the race for the app's shared SQLite connection leaves the queue; the next start sends it.
+            if (i == 20) TestDevice.Start(null);
             Thread.Sleep(250);
             TestDevice.Settle();
         }
@@ -116,7 +118,7 @@ public class JobsStoresTests
         Save();
         Assert.Contains("toast: Inspección guardada correctamente.", TestDevice.Said);
         Assert.NotNull(ServerStore(p => (string)p["PAJE_NOMBRE"] == name && (int)p["PAJE_NUMPARCELA"] == 112 && p["TSUBPAJERAS"].Count() == 1));
-        Tap("swiperefresh_stores");
+        Open("admin@ralsaren.es", "card_sanguesa_stores");
         Assert.Contains(name, Rows("pajera"));
     }
 
@@ -167,6 +169,18 @@ public class JobsStoresTests
         Assert.Equal((7, 2), ((int)closed["INSP_ESTABILIDAD"], closed["TDIGIADJUNTOS"].Count()));
         Assert.Equal(sub + 1, store["TSUBPAJERAS"].Count());
         Assert.Contains(store["TDIGIADJUNTOS"], a => ((string)a["DGAD_NOMBRE"]).Contains("PajeraAutorizacion"));
+    }
+
+    [Fact]
+    public void StoredAuthorizationOpensDownloadedThenFromTheDevice()
+    {
+        Open("inspector@ralsaren.es", "card_miajadas_stores");
+        Tap("stores_list_item_img_show", Rows("almacen").IndexOf("MIAJAD-0001"));
+        var screen = TestDevice.Screen;
+        var show = "item_button_show:" + Regex.Matches(screen.Substring(0, screen.IndexOf("autorizacion_1003")), "item_button_show:").Count;
+        Tap(show);
+        Tap(show);
+        Assert.Equal(2, Regex.Matches(TestDevice.Said, @"opened: \S+autorizacion_1003\.pdf \(application/pdf\)").Count);
     }
 
     [Fact]

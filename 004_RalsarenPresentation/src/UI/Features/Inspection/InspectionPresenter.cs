@@ -706,6 +706,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         View.ShareDoc(adjunto);
                         break;
                     case AdjuntoInfo.AdjuntoType.Ficha:
+                    case AdjuntoInfo.AdjuntoType.Autorizacion:
                         View.ShareDoc(adjunto);
                         break;
                 }
@@ -767,6 +768,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                     View.ShareDoc(adjunto);
                     break;
                 case AdjuntoInfo.AdjuntoType.Ficha:
+                case AdjuntoInfo.AdjuntoType.Autorizacion:
                     View.SaveFile(adjunto);
                     View.ShareDoc(adjunto);
                     break;
