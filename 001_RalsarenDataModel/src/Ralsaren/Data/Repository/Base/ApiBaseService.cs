@@ -53,8 +53,8 @@ namespace Ralsaren.Data.Repository.Base
                     JObject json = JsonConvert.DeserializeObject<JObject>(text, new JsonSerializerSettings() { DateParseHandling = DateParseHandling.None });
                     response = json?.ToObject<TResp>();
                     // Only an explicit Success:false in the body counts as a refusal.
-                    refused = json?.GetValue("Success", StringComparison.OrdinalIgnoreCase)?.Type == JTokenType.Boolean
-                              && !(bool)json.GetValue("Success", StringComparison.OrdinalIgnoreCase);
+                    JToken success = json?.GetValue("Success", StringComparison.OrdinalIgnoreCase);
+                    refused = success?.Type == JTokenType.Boolean && !(bool)success;
                 }
                 catch (JsonException)
                 {
