@@ -49,4 +49,18 @@ public class DataLayerTests
         Assert.Contains(sqlite.GetPendingSincro(), s => s.Type == Sincro.TYPE_INSPECTION && s.TempId == pajera.TempId);
         Assert.Equal(1, announced);
     }
+
+    [Fact]
+    public void SyncAndAScreenReadTheDatabaseOnTwoThreadsAtOnce()
+    {
+        TestDevice.Start();
+        var sync = DataApp.Get<SincroPendingUseCase>();
+        var stores = DataApp.Get<GetStoresUseCase>();
+        var until = DateTime.Now.AddSeconds(2);
+        var reads = Task.Run(() => { while (DateTime.Now < until) stores.Execute().Count(); });
+        var syncs = Task.Run(async () => { while (DateTime.Now < until) await sync.Execute(); });
+        Task.WaitAll(reads, syncs);
+        // A sync that threw would have left its "working" flag set, and the next one would wait for ever.
+        Assert.True(sync.Execute().Wait(TimeSpan.FromSeconds(5)));
+    }
 }

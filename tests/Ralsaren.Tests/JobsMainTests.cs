@@ -15,7 +15,7 @@ public class JobsMainTests
     static void Tap(string id) => TestDevice.Do(() => DeviceRuntime.Tap(id));
     static void Button(string text) => TestDevice.Do(() => DeviceRuntime.PressDialogButton(text));
     static void Network(string kind) => TestDevice.Do(() => DeviceRuntime.SetNetwork(kind));
-    static int Pending() => TestDevice.Get<GetPendingSincroUseCase>().Execute().Count();
+    static int Pending() => new GetPendingSincroUseCase().Execute().Count();
 
     // Main as the administrator: a session saved for another account is logged out, and Login signs in again.
     static void StartAdmin()
@@ -131,7 +131,7 @@ public class JobsMainTests
 
             Tap("buttonRefresh");
             Assert.Contains("Última actualización: " + DateTime.Now.ToString("dd/MM/yyyy"), TestDevice.Screen);
-            Assert.Contains(TestDevice.Get<GetTrasiegosUseCase>().Execute(), t => t.Albaran?.NUMALBARAN == notes[0]);
+            Assert.Contains(new GetTrasiegosUseCase().Execute(), t => t.Albaran?.NUMALBARAN == notes[0]);
         }
         finally { Network("wifi"); }
     }

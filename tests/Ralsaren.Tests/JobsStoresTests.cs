@@ -39,9 +39,9 @@ public class JobsStoresTests
         for (int i = 0; ; i++)
         {
             var found = JObject.Parse(http.GetStringAsync(DataConstants.Endpoint + "api/pajeras").Result)["Data"].FirstOrDefault(sent);
-            if (found != null && !TestDevice.Get<GetPendingSincroUseCase>().Execute().Any() || i == 40) return found;
-            // A sync that lost the race for the app's shared SQLite connection leaves the queue; the next start sends it.
-            if (i == 20) TestDevice.Start(null);
+            // A use case of its own (its own connection): the test thread polls while the app syncs. A lost sync fails.
+            if (found != null && !new GetPendingSincroUseCase().Execute().Any()) return found;
+            if (i == 40) return null;
             Thread.Sleep(250);
             TestDevice.Settle();
         }
@@ -118,7 +118,7 @@ public class JobsStoresTests
         Save();
         Assert.Contains("toast: Inspección guardada correctamente.", TestDevice.Said);
         Assert.NotNull(ServerStore(p => (string)p["PAJE_NOMBRE"] == name && (int)p["PAJE_NUMPARCELA"] == 112 && p["TSUBPAJERAS"].Count() == 1));
-        Open("admin@ralsaren.es", "card_sanguesa_stores");
+        Tap("swiperefresh_stores");
         Assert.Contains(name, Rows("pajera"));
     }
 

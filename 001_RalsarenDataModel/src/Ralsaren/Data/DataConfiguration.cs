@@ -15,7 +15,9 @@ namespace Ralsaren.Data
         public static void Init()
         {
             Locator.CurrentMutable.RegisterLazySingleton<ISQLite>(() => new SQLiteImpl());
-            Locator.CurrentMutable.RegisterLazySingleton<ISQLiteRepository>(() => new SQLiteRepository());
+            // A new repository (with its own connection) for each use case, as BaseSQLite opens one per object:
+            // the sync and the screens run on different threads, and each call begins a transaction on its connection.
+            Locator.CurrentMutable.Register<ISQLiteRepository>(() => new SQLiteRepository());
             Locator.CurrentMutable.RegisterLazySingleton<IStoresRepository>(() => new StoresRepository());
             Locator.CurrentMutable.RegisterLazySingleton<IDocumentRepository>(() => new DocumentRepository());
             Locator.CurrentMutable.RegisterLazySingleton<ICatastroRepository>(() => new CatastroRepository());
