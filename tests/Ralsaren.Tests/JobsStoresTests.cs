@@ -36,11 +36,12 @@ public class JobsStoresTests
     {
         using var http = new HttpClient();
         http.DefaultRequestHeaders.Add("Authorization", "bearer admin@ralsaren.es");
+        // A use case of its own (its own connection): the test thread polls while the app syncs. A lost sync fails.
+        var pending = new GetPendingSincroUseCase();
         for (int i = 0; ; i++)
         {
             var found = JObject.Parse(http.GetStringAsync(DataConstants.Endpoint + "api/pajeras").Result)["Data"].FirstOrDefault(sent);
-            // A use case of its own (its own connection): the test thread polls while the app syncs. A lost sync fails.
-            if (found != null && !new GetPendingSincroUseCase().Execute().Any()) return found;
+            if (found != null && !pending.Execute().Any()) return found;
             if (i == 40) return null;
             Thread.Sleep(250);
             TestDevice.Settle();
