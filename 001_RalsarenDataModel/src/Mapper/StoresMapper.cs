@@ -262,6 +262,8 @@ namespace Ralsaren.Data.Model.Mapper
                 PAJE_NUMPOLIGONO = data.PAJE_NUMPOLIGONO,
                 PAJE_NUMPARCELA = data.PAJE_NUMPARCELA,
                 PAJE_NIFTERCERO = data.PAJE_NIFTERCERO,
+                PAJE_NUMALTURAS700 = data.PAJE_NUMALTURAS700,
+                PAJE_NUMALTURAS900 = data.PAJE_NUMALTURAS900,
                 PAJE_KMZONAURBANA = data.PAJE_KMZONAURBANA,
                 PAJE_KMCARRETERA = data.PAJE_KMCARRETERA,
                 PAJE_KMVIARAPIDA = data.PAJE_KMVIARAPIDA,
