@@ -55,8 +55,16 @@ namespace Ralsaren.Data.Repository.SQLite
         public void AddItem<T>(T item)
         {
             db.BeginTransaction();
-            db.Insert(item);
-            db.Commit();
+            try
+            {
+                db.Insert(item);
+                db.Commit();
+            }
+            catch
+            {
+                db.Rollback();
+                throw;
+            }
         }
 
         public void AddAll<T>(IEnumerable<T> items)
@@ -461,9 +469,8 @@ namespace Ralsaren.Data.Repository.SQLite
             else item.Id = provider.TempId.ToString();
 
             item.PROV_CODPAJERA = provider.PROV_CODPAJERA;
-            // Value throws InvalidOperationException when the campaign is null, even for providers
-            // keyed by TempId.
-            item.PROV_CAMPANIA = provider.PROV_CAMPANIA.Value;
+            // A null campaign, as with providers keyed by TempId, is stored as the default value.
+            item.PROV_CAMPANIA = provider.PROV_CAMPANIA.GetValueOrDefault();
             item.TempId = provider.TempId;
             item.SerializedProvider = JsonConvert.SerializeObject(provider);
 
@@ -503,15 +510,15 @@ namespace Ralsaren.Data.Repository.SQLite
         }
 
         /// <summary>
-        /// The lookup matches on the code only, not the campaign, so when a code has rows in
-        /// several campaigns, the first one found is the one deleted.
+        /// The lookup matches on the key built from code and campaign, the same way as AddProvider.
         /// </summary>
         public void UpdateProvider(Provider provider)
         {
             if (provider.PROV_CODPAJERA != null)
             {
                 db.BeginTransaction();
-                var query = db.Table<ProviderSerialized>().Where(x => x.PROV_CODPAJERA.Equals(provider.PROV_CODPAJERA));
+                var key = provider.PROV_CODPAJERA + provider.PROV_CAMPANIA;
+                var query = db.Table<ProviderSerialized>().Where(x => x.Id.Equals(key));
                 db.Commit();
 
                 var itemToDelete = query.FirstOrDefault();
