@@ -651,9 +651,9 @@ namespace Ralsaren.Droid.Services
             table.AddCell(cell);
             if (pajera.PAJE_NIFTERCERO != null && pajera.PlantInfo != null)
             {
-                // Unlike the sub-site and inspection sheets, this lookup uses First, which throws
-                // when no owner matches the NIF and fails the whole report.
-                cell = new PdfPCell(new Phrase(getPropietariosUseCase.Execute(pajera.PlantInfo?.PlantaCod).First(x => x.NIFTercero.Equals(pajera.PAJE_NIFTERCERO)).NombreTercero));
+                // Falls back to the raw NIF when the owner list has no match.
+                Propietario propietario = getPropietariosUseCase.Execute(pajera.PlantInfo?.PlantaCod).FirstOrDefault(x => x.NIFTercero.Equals(pajera.PAJE_NIFTERCERO));
+                cell = new PdfPCell(new Phrase(propietario == null ? pajera.PAJE_NIFTERCERO : propietario.NombreTercero));
             }
             else
             {
@@ -1201,7 +1201,8 @@ namespace Ralsaren.Droid.Services
             table.AddCell(cell);
             if (pajera.PlantInfo != null)
             {
-                cell = new PdfPCell(new Phrase(getEmpacadoresUseCase.Execute(pajera.PlantInfo.PlantaCod).FirstOrDefault(x => x.NifTercero.Equals(subpajera.SUPJ_NifTercero)).NombreTercero));
+                var empacador = getEmpacadoresUseCase.Execute(pajera.PlantInfo.PlantaCod).FirstOrDefault(x => x.NifTercero.Equals(subpajera.SUPJ_NifTercero));
+                cell = new PdfPCell(new Phrase(empacador == null ? subpajera.SUPJ_NifTercero : empacador.NombreTercero));
             }
             else
             {
