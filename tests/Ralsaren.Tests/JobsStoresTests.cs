@@ -199,6 +199,9 @@ public class JobsStoresTests
         Type("edit2", "3");
         Pick("imgOp2", 3);
         Tap("buttonNewRow");
+        var firstRow = Text("textTotal");
+        Type("edit1:1", "99999999999");
+        Assert.Equal(firstRow, Text("textTotal"));
         Type("edit1:1", "10");
         Assert.Equal("25", Text("textTotal"));
         Tap("buttonNewRow");

@@ -172,7 +172,7 @@ namespace Ralsaren.Droid.UI.Controls
             // Blank or whitespace-only text counts as 0.
             if (edit.Text.Trim().Length > 0)
             {
-                result = Convert.ToInt32(edit.Text.Trim());
+                int.TryParse(edit.Text.Trim(), out result);
             }
 
             return result;
