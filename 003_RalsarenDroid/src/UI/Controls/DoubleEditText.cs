@@ -84,7 +84,7 @@ namespace Ralsaren.Droid.UI.Controls
                 String integralPart = Text.Contains(decimalSeparator) ? Text.Substring(0, (Text.IndexOf(decimalSeparator)) ) : Text;
                 if (integralPart.Length > maxIntegralPart)
                 {
-                    Text = Text.Substring(0, (int)maxIntegralPart);
+                    Text = integralPart.Substring(0, (int)maxIntegralPart) + Text.Substring(integralPart.Length);
                     SetSelection(Text.Length);
                 }
             }
