@@ -158,18 +158,18 @@ public class JobsStoresTests
         Assert.Matches("_Foto\"[\\s\\S]*_plano\"", TestDevice.Screen);
         Tap("inspection_button_close_historic");
         Tap("button_autorizacion_crear");
-        Type("name", "Hermanos Díez");
+        Type("name", "Hnos. Díez");
         Draw("signPadOwner");
         Tap("buttonPreview");
         Tap("buttonToAttach");
-        Assert.Contains("_PajeraAutorizacion_Hermanos Díez\"", TestDevice.Screen);
+        Assert.Contains("_PajeraAutorizacion_Hnos. Díez\"", TestDevice.Screen);
         Save();
         Assert.Contains("toast: Inspección guardada correctamente.", TestDevice.Said);
         var store = ServerStore(p => p["TDIGIINSPECCIONES"].Any(i => (string)i["INSP_COMENTARIOS"] == comment));
         var closed = store["TDIGIINSPECCIONES"].Single(i => (string)i["INSP_COMENTARIOS"] == comment);
         Assert.Equal((7, 2), ((int)closed["INSP_ESTABILIDAD"], closed["TDIGIADJUNTOS"].Count()));
         Assert.Equal(sub + 1, store["TSUBPAJERAS"].Count());
-        Assert.Contains(store["TDIGIADJUNTOS"], a => ((string)a["DGAD_NOMBRE"]).Contains("PajeraAutorizacion"));
+        Assert.Contains(store["TDIGIADJUNTOS"], a => ((string)a["DGAD_NOMBRE"]).EndsWith("PajeraAutorizacion_Hnos. Díez.pdf"));
     }
 
     [Fact]

@@ -258,10 +258,10 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                         byte[] bytes = ms.ToArray();
                         string base64 = System.Convert.ToBase64String(bytes);
                         var fileName = GetFileName(uriPath);
-                        // Splitting on every dot keeps only the first two pieces. For example, an
-                        // owner name "J. Ruiz" gives "PajeraAutorizacion_J" as the name and "
-                        // Ruiz" as the extension.
-                        var file_name = fileName.Split(".");
+                        // Splitting at the last dot keeps the whole name, so an owner name such as
+                        // "J. Ruiz" stays in the name and "pdf" is the extension.
+                        int lastDot = fileName.LastIndexOf('.');
+                        var file_name = new[] { fileName.Substring(0, lastDot), fileName.Substring(lastDot + 1) };
 
                         // The attachment goes to the presenter as base64 text with the name and a
                         // lowercased extension. The dialog closes only after it has been handed
