@@ -1368,7 +1368,7 @@ namespace Ralsaren.Droid.Services
                 // The technician signature is the first entry with a technician set, not
                 // necessarily element 0. First throws when no entry has one.
                 var firmaTecnico = subpajera.TDIGIFIRMAS.First(x => x.DIFI_TECNICO != null);
-                Usuario technico = getUsuariosUseCase.Execute().FirstOrDefault(x => x.UsuarioAlias.Equals(firmaTecnico.DIFI_TECNICO));
+                Usuario technico = getUsuariosUseCase.Execute().FirstOrDefault(x => x.UsuarioAlias != null && x.UsuarioAlias.Equals(firmaTecnico.DIFI_TECNICO));
                 // Falls back to the raw alias when no user matches, so the cell is never left
                 // without the stored value.
                 string nombreTecnico = technico == null ? firmaTecnico.DIFI_TECNICO : technico.UsuarioNom;

@@ -520,7 +520,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             this.alias = alias;
             // First throws when no user has this alias. usuarios must already be set by
             // SetMasterData.
-            editTecnico.Text = usuarios.First(x => x.UsuarioAlias.Equals(alias)).UsuarioNom;
+            editTecnico.Text = usuarios.First(x => x.UsuarioAlias != null && x.UsuarioAlias.Equals(alias)).UsuarioNom;
         }
     }
 }
