@@ -58,6 +58,19 @@ public class JobsProvidersTests
     {
         Providers("corral");
         TestDevice.Do(() => DeviceRuntime.Tap("imageShersingle", 0));
+        // Saved offline, it reopens from the device with the plant picked.
+        string plant;
+        try
+        {
+            TestDevice.Do(() => DeviceRuntime.SetNetwork("none"));
+            TestDevice.Do(() => DeviceRuntime.Tap("listedit_planta"));
+            TestDevice.Do(() => DeviceRuntime.Tap("select_dialog_listview", 0));
+            plant = Text("listedit_planta");
+            TestDevice.Do(() => DeviceRuntime.Tap("layout_navigation_save"));
+            TestDevice.Do(() => DeviceRuntime.Tap("imageShersingle", 0));
+        }
+        finally { TestDevice.Do(() => DeviceRuntime.SetNetwork("wifi")); }
+        Assert.Equal(plant, Text("listedit_planta"));
         TestDevice.Do(() => DeviceRuntime.Type("edit_ceniza", "12.5"));
         TestDevice.Do(() => DeviceRuntime.Tap("layout_btn_foto"));
         TestDevice.Do(() => DeviceRuntime.PressDialogButton("Cámara"));

@@ -558,7 +558,8 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
             // The certificate flag is stored as "S" or "N"; anything other than "S", including
             // null, shows unchecked.
             editCertificado.Checked = provider.PROV_CERTIFSOSTENIBLE != null && provider.PROV_CERTIFSOSTENIBLE.Equals("S");
-            listeditPlant.SetSelectionIndex(1);
+            var selecPlant = plants != null ? plants.FindIndex(x => x.PlantaCod != null && x.PlantaCod.Equals(provider.CodPlanta)) : -1;
+            listeditPlant.SetSelectionIndex(selecPlant >= 0 ? selecPlant : 1);
         }
 
         #endregion
