@@ -317,8 +317,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                         break;
                     case AdjuntoInfo.AdjuntoType.Doc:
                         // Only pdf and msword documents get an extension here. Any other mimetype
-                        // leaves Extension unset, and the name on the following line is then
-                        // stripped of "." plus an empty extension.
+                        // leaves Extension unset, and the stored name is then kept whole.
                         switch (adjuntoSaved.DgadMimetype)
                         {
                             case "application/pdf":
@@ -342,7 +341,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                 // UpdateFillAdjuntos adds the extension back on save. For example, "plan.pdf"
                 // becomes "plan" and is saved again as "plan.pdf". Replace removes every
                 // occurrence, not only the suffix, so "a.pdf.pdf" would show as "a".
-                adjunto.Name = adjuntoSaved.DgadNombre.Replace("." + adjunto.Extension, "");
+                adjunto.Name = adjunto.Extension == null ? adjuntoSaved.DgadNombre : adjuntoSaved.DgadNombre.Replace("." + adjunto.Extension, "");
                 adjuntos.Add(adjunto);
             }
             SetAdjuntos(adjuntos);

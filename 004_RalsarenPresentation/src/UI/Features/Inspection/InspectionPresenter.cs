@@ -222,7 +222,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                         // The display name drops the extension. UpdateFillAdjuntos adds it back
                         // when saving. For example, "plano.pdf" shows as "plano" and is saved
                         // again as "plano.pdf".
-                        info.Name = adj.DgadNombre.Replace("."+info.Extension, "");
+                        info.Name = info.Extension == null ? adj.DgadNombre : adj.DgadNombre.Replace("."+info.Extension, "");
                         adjuntos.Add(info);
                     }
                     View.SetAdjuntos(adjuntos);
@@ -285,7 +285,7 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
                                 JsonConvert.DeserializeObject<IEnumerable<AdjuntoInfo.CalcRow>>(adj.DgadCalculadora);
                             break;
                     }
-                    info.Name = adj.DgadNombre.Replace("." + info.Extension, "");
+                    info.Name = info.Extension == null ? adj.DgadNombre : adj.DgadNombre.Replace("." + info.Extension, "");
                     autorizaciones.Add(info);
                 }
                 View.ShowAutorizaciones(autorizaciones);

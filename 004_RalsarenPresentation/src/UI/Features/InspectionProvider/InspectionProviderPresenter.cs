@@ -146,7 +146,7 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                     // Only photos and pdf/doc documents get an extension. For other types,
                     // Extension stays null, nothing is stripped from the stored name, and the full
                     // name is kept as it is.
-                    info.Name = adj.DgadNombre.Replace("." + info.Extension, "");
+                    info.Name = info.Extension == null ? adj.DgadNombre : adj.DgadNombre.Replace("." + info.Extension, "");
 
                     attachedList.Add(info);
                 }
@@ -235,7 +235,9 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                 var utm = new Coordinate(coordinates.Item1, coordinates.Item2).UTM;
 
                 // The casts drop the fractional metres, so 612345.8 becomes 612345.
-                var info = await GetCatastroInfo((int)utm.Easting, (int)utm.Northing, comunidad.CCAACod.Equals("NA"));
+                var info = comunidad.CCAACod.Equals("NA")
+                    ? await GetCatastroInfo((int)utm.Easting, (int)utm.Northing, true)
+                    : await consultaCatastroInfoUseCase.Execute(coordinates.Item2, coordinates.Item1);
                 if (info.ErrorCode == 0)
                 {
                     View.SetCatastroInfo(info.Data);
