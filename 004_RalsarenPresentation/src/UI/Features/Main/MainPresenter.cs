@@ -459,10 +459,17 @@ namespace Ralsaren.Presentation.UI.Features.Main
                 var historicos = s.TDIGIINSPECCIONES.Where(x => x.INSP_FechaInspeccion != null);
                 if (historicos.Count() > 0)
                 {
-                    // Takes the last dated inspection in list order; ParseExact here has no try,
-                    // unlike the provider path.
-                    var lastReview = DateTime.ParseExact(historicos.Last().INSP_FechaInspeccion, DateFormat, CultureInfo.InvariantCulture);
-                    s.Revision = lastReview;
+                    // Takes the last dated inspection in list order; as in the provider path, a date
+                    // that does not match DateFormat leaves Revision null.
+                    try
+                    {
+                        var lastReview = DateTime.ParseExact(historicos.Last().INSP_FechaInspeccion, DateFormat, CultureInfo.InvariantCulture);
+                        s.Revision = lastReview;
+                    }
+                    catch
+                    {
+                        s.Revision = null;
+                    }
                 }
 
                 CalculateStatus(s);
