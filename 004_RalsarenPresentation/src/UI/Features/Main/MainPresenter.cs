@@ -144,16 +144,15 @@ namespace Ralsaren.Presentation.UI.Features.Main
 
             provincias = new Dictionary<string, Provincia>();
             // Key is country + region + province codes joined as strings, e.g. "34"+"01"+"04"
-            // gives "340104"; Add throws on a duplicate key, which ends the load before the update
-            // runs.
+            // gives "340104"; for a duplicate key the later entry replaces the earlier.
             foreach (var p in responseProvincias)
-                provincias.Add(p.PaisCod + p.CCAACod + p.ProvinciaCod, p);
+                provincias[p.PaisCod + p.CCAACod + p.ProvinciaCod] = p;
 
             municipios = new Dictionary<string, Municipio>();
             // Same composite key with the municipality code appended; ShowMap and ShowMapProvider
             // must build their lookup keys in exactly this order.
             foreach (var m in responseMunicipios)
-                municipios.Add(m.PaisCod + m.CCAACod + m.ProvinciaCod + m.MunicipioCod.ToString(), m);
+                municipios[m.PaisCod + m.CCAACod + m.ProvinciaCod + m.MunicipioCod.ToString()] = m;
 
             View.SetMasterData(provincias, municipios);
 

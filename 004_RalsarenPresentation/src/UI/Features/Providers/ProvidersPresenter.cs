@@ -124,14 +124,14 @@ namespace Ralsaren.Presentation.UI.Features.Providers
             var responseMunicipios = getLocalizationUseCase.ExecuteGetMunicipios();
 
             // The keys join country, region, province and municipality codes with no separator.
-            // Dictionary.Add throws if two entries produce the same key.
+            // If two entries produce the same key, the later one replaces the earlier.
             provincias = new Dictionary<string, Provincia>();
             foreach (var p in responseProvincias)
-                provincias.Add(p.PaisCod + p.CCAACod + p.ProvinciaCod, p);
+                provincias[p.PaisCod + p.CCAACod + p.ProvinciaCod] = p;
 
             municipios = new Dictionary<string, Municipio>();
             foreach (var m in responseMunicipios)
-                municipios.Add(m.PaisCod + m.CCAACod + m.ProvinciaCod + m.MunicipioCod, m);
+                municipios[m.PaisCod + m.CCAACod + m.ProvinciaCod + m.MunicipioCod] = m;
 
             // The lookups must be filled before the LoadProvider calls below, because each
             // provider resolves its place names from them.
@@ -140,7 +140,7 @@ namespace Ralsaren.Presentation.UI.Features.Providers
             var errorProvider = "";
             foreach (var provider in this.providers)
             {
-                errorProvider += LoadProvider(provider, errorProvider);
+                errorProvider = LoadProvider(provider, errorProvider);
             }
 
             mainPresenter.HideLoading();

@@ -149,14 +149,14 @@ namespace Ralsaren.Presentation.UI.Features.Stores
             campanias = getCampaniasUseCase.Execute();
             var responseProvincias = getLocalizationUseCase.ExecuteGetProvincias();
             var responseMunicipios = getLocalizationUseCase.ExecuteGetMunicipios();
-            // Dictionary.Add throws on a duplicate key, so two provinces or municipalities whose
-            // codes join into the same text abort the whole load before any store is shown.
+            // When two provinces or municipalities have codes that join into the same text, the
+            // later one replaces the earlier.
             provincias = new Dictionary<string, Provincia>();
             foreach (var p in responseProvincias)
-                provincias.Add(p.PaisCod + p.CCAACod + p.ProvinciaCod, p);
+                provincias[p.PaisCod + p.CCAACod + p.ProvinciaCod] = p;
             municipios = new Dictionary<string, Municipio>();
             foreach (var m in responseMunicipios)
-                municipios.Add(m.PaisCod + m.CCAACod + m.ProvinciaCod + m.MunicipioCod, m);
+                municipios[m.PaisCod + m.CCAACod + m.ProvinciaCod + m.MunicipioCod] = m;
             View.SetMasterData(plants, provincias, municipios);
             // Errors are collected as "plant code," entries so one bad store does not stop the
             // others from loading.
