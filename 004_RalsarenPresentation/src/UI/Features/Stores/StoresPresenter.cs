@@ -91,7 +91,17 @@ namespace Ralsaren.Presentation.UI.Features.Stores
             View.SetStatus(selectedStatus);
             View.SetOrder(selectedOrderOption, selectedOrderType);
             refreshToken = messenger.Subscribe<Domain.Messages.NeedRefreshMessage>(NeedRefreshChange);
-            LoadStores();
+            RunLoadStores();
+        }
+
+        private void RunLoadStores()
+        {
+            var loadTask = LoadStores();
+            if (loadTask.Exception != null)
+            {
+                mainPresenter.HideLoading();
+                View.ShowDialog("No se han podido cargar los almacenes", "msg_ok", null);
+            }
         }
 
         private void NeedRefreshChange(NeedRefreshMessage obj)
@@ -118,7 +128,7 @@ namespace Ralsaren.Presentation.UI.Features.Stores
             if (needRefresh)
             {
                 needRefresh = false;
-                LoadStores();
+                RunLoadStores();
             }
             // The search subscription exists only while the screen is resumed, so search text sent
             // while it is paused is not applied.
@@ -274,7 +284,7 @@ namespace Ralsaren.Presentation.UI.Features.Stores
 
         public void LocalRefresh()
         {
-            Task.Run(() => LoadStores());
+            Task.Run(() => RunLoadStores());
         }
 
         private void UpdateHeaders()
