@@ -502,8 +502,8 @@ namespace Ralsaren.Domain.UseCase
 
                 generatePDFUseCase = Locator.Current.GetService<GeneratePDFUseCase>();
 
-                var xx = info.TDIGIADJUNTOS.LastOrDefault(x => x.DgadTipo == 7);
-                if (xx != null)
+                var ficha = info.TDIGIADJUNTOS.LastOrDefault(x => x.DgadTipo == 7);
+                if (ficha != null)
                 {
                     // The server codes are copied first so the PDF and the file name show the
                     // final codes instead of the offline ones.
@@ -518,10 +518,10 @@ namespace Ralsaren.Domain.UseCase
 
                     // The creation date is written with the invariant culture so the format does
                     // not depend on the device language.
-                    xx.DgadFechaCreacion = System.DateTime.Now.ToString(DomainConstants.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
-                    xx.DgadNombre = nameFile + "." + extMovil;
-                    xx.DgadMimetype = "application/pdf";
-                    xx.Base64 = pajeraPDF;
+                    ficha.DgadFechaCreacion = System.DateTime.Now.ToString(DomainConstants.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
+                    ficha.DgadNombre = nameFile + "." + extMovil;
+                    ficha.DgadMimetype = "application/pdf";
+                    ficha.Base64 = pajeraPDF;
                 }
             }
         }

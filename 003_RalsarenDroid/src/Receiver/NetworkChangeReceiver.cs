@@ -21,10 +21,10 @@ namespace Ralsaren.Droid.Receiver
             var networkService = Locator.Current.GetService<INetworkService>();
             switch (networkService.GetConnectivityStatus()){
                 case NetworkType.Wifi:
-                    var sincroPendingUseCaseFrom2G = Locator.Current.GetService<SincroPendingUseCase>();
+                    var sincroPendingUseCaseFromWifi = Locator.Current.GetService<SincroPendingUseCase>();
                     // Execute is not awaited, so OnReceive returns while the sync may still be
                     // running.
-                    sincroPendingUseCaseFrom2G.Execute();
+                    sincroPendingUseCaseFromWifi.Execute();
                     break;
                 
                 case NetworkType.Mobile:

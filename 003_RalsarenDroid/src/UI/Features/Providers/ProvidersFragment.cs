@@ -254,8 +254,8 @@ namespace Ralsaren.Droid.UI.Features.Providers
                 Java.IO.File file = new Java.IO.File(Android.App.Application.Context.GetExternalFilesDir(""), "Ralsaren-DPT");
 
                 file.Mkdirs();
-                Java.IO.File faceFile = new Java.IO.File(file, "Proveedor_" + provider.PROV_CODPAJERA + ".pdf");
-                return faceFile.AbsolutePath;
+                Java.IO.File pdfFile = new Java.IO.File(file, "Proveedor_" + provider.PROV_CODPAJERA + ".pdf");
+                return pdfFile.AbsolutePath;
             }
         }
 

@@ -75,8 +75,8 @@ namespace Ralsaren.Droid.UI.Features.Stores
 
         public static StoresFragment NewInstance()
         {
-            StoresFragment EmailFragment = new StoresFragment();
-            return EmailFragment;
+            StoresFragment fragment = new StoresFragment();
+            return fragment;
         }
 
         public void SetMainPresenter(MainPresenter presenter)

@@ -276,34 +276,34 @@ namespace Ralsaren.Droid.UI.Features.Stores
             this.textCompleto2.SetTextColor(ContextCompat.GetColorStateList(this.Context, Resource.Color.colorLight));
 
             TextView tv = null;
-            TextView e01 = null;
+            TextView tv2 = null;
             switch (tipoTrasiego)
             {
                 case 0:
                     // The active filter is disabled so tapping it again does nothing.
                     this.buttonAll.Enabled = false;
-                    tv = textAll; e01 = textAll2;
+                    tv = textAll; tv2 = textAll2;
                     break;
                 case 1:
                     this.buttonDescargas.Enabled = false;
-                    tv = textDescargas; e01 = textDescargas2;
+                    tv = textDescargas; tv2 = textDescargas2;
                     break;
                 case 2:
                     this.buttonCambiados.Enabled = false;
-                    tv = textCambiados; e01 = textCambiados2;
+                    tv = textCambiados; tv2 = textCambiados2;
                     break;
                 case 3:
                     this.buttonRecolocados.Enabled = false;
-                    tv = textRecolocados; e01 = textRecolocados2;
+                    tv = textRecolocados; tv2 = textRecolocados2;
                     break;
                 case 4:
                     this.buttonCompleto.Enabled = false;
-                    tv = textCompleto; e01 = textCompleto2;
+                    tv = textCompleto; tv2 = textCompleto2;
                     break;
             }
 
             if (tv != null) tv.SetTextColor(Color.White);
-            if (e01 != null) e01.SetTextColor(Color.White);
+            if (tv2 != null) tv2.SetTextColor(Color.White);
         }
 
         void UpdatePlantsButton(Plants plant)

@@ -398,9 +398,9 @@ namespace Ralsaren.Presentation.UI.Features.InspectionProvider
                 // These are deferred queries over the same source. The deleted ones are copied
                 // with ToList before the save, and the source must not be reassigned before that
                 // copy is made.
-                var nodelete = provider.TDIGIADJUNTOS.Where(x => x.MarkAsDelete);
+                var markedAsDelete = provider.TDIGIADJUNTOS.Where(x => x.MarkAsDelete);
                 provider.TDIGIADJUNTOS = provider.TDIGIADJUNTOS.Where(x => !x.MarkAsDelete);
-                deleted.AddRange(nodelete.ToList());
+                deleted.AddRange(markedAsDelete.ToList());
 
                 // The save is not awaited, so the screen closes whatever the outcome of the save.
                 saveProviderUseCase.Execute(provider, deleted);

@@ -531,12 +531,12 @@ namespace Ralsaren.Presentation.UI.Features.Main
         public void StatusSelected(StatusType status)
         {
             selectedStatus = status;
-            List<Pajera> pilstered = stores;
+            List<Pajera> filtered = stores;
             if (selectedStatus != Pajera.StatusType.All)
             {
-                pilstered = stores.Where(x => x.Status == selectedStatus).ToList();
+                filtered = stores.Where(x => x.Status == selectedStatus).ToList();
             }
-            View.SetFilteredStores(pilstered);
+            View.SetFilteredStores(filtered);
         }
 
         public void CloseMapClicked()

@@ -219,20 +219,20 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
             selectedPlant = plant;
             // FirstOrDefault gives null when no Planta has this code.
             Locator.Current.GetService<AppSession>().SelectedPlant = plants.FirstOrDefault(x => x.PlantaCod.Equals(selectedPlant.ToString()));
-            var s = empresas.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
+            var empresasPlanta = empresas.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
                 .ToList();
-            s.Insert(0, new Empresa() { EmpresaCod = null, EmpresaNombre = " " });
-            var y = origenes.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
+            empresasPlanta.Insert(0, new Empresa() { EmpresaCod = null, EmpresaNombre = " " });
+            var origenesPlanta = origenes.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
                 .ToList();
-            y.Insert(0, new ProcedenciaOrigen() { CodPajeraPlanta = "", NombrePajera = "", Codigo = null });
-            var z = chofers.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
+            origenesPlanta.Insert(0, new ProcedenciaOrigen() { CodPajeraPlanta = "", NombrePajera = "", Codigo = null });
+            var chofersPlanta = chofers.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
                 .ToList();
-            z.Insert(0, new Chofer() { ChoferCod = -1, ChoferNom = " "});
+            chofersPlanta.Insert(0, new Chofer() { ChoferCod = -1, ChoferNom = " "});
             var sitios = this.sitios.Where(x => x.PlantaCod != null && x.PlantaCod.Equals(selectedPlant.ToString()))
                 .ToList();
             sitios.Insert(0, new Sitio() { Codigo = -1, Nombre = " " });
-            View.SetMasterData(plants, s, matriculas, z, tipoBiomasas, tiposPaca,
-                gruistas, y, sitios, tiposDescarga);
+            View.SetMasterData(plants, empresasPlanta, matriculas, chofersPlanta, tipoBiomasas, tiposPaca,
+                gruistas, origenesPlanta, sitios, tiposDescarga);
             // Clears after the new master data is set, so no field keeps a value from the previous
             // plant.
             View.Clear();
