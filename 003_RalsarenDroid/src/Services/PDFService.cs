@@ -248,7 +248,7 @@ namespace Ralsaren.Droid.Services
             cell = new PdfPCell(new Phrase("Paquetes:"));
             cell.BorderWidth = 0;
             table.AddCell(cell);
-            cell = new PdfPCell(new Phrase(provider.PROV_NUMPACAS.ToString() != null ? (string)provider.PROV_NUMPACAS.ToString() : "-"));
+            cell = new PdfPCell(new Phrase(provider.PROV_NUMPACAS.ToString() != null ? provider.PROV_NUMPACAS.ToString() : "-"));
             cell.HorizontalAlignment = Element.ALIGN_CENTER;
             table.AddCell(cell);
             cell = new PdfPCell();
@@ -257,7 +257,7 @@ namespace Ralsaren.Droid.Services
             cell = new PdfPCell(new Phrase("Peso Medio:"));
             cell.BorderWidth = 0;
             table.AddCell(cell);
-            cell = new PdfPCell(new Phrase(provider.PesoMedio.ToString() != null ? (string)provider.PesoMedio.ToString() : "-"));
+            cell = new PdfPCell(new Phrase(provider.PesoMedio.ToString() != null ? provider.PesoMedio.ToString() : "-"));
             cell.HorizontalAlignment = Element.ALIGN_CENTER;
             table.AddCell(cell);
             AddTableLine(table);

@@ -224,7 +224,7 @@ namespace Ralsaren.Droid.UI.Controls
 
 		public float StrokeWidth(float velocity)
 		{
-			return (float) System.Math.Max(mMaxWidth/(velocity + 1), mMinWidth);
+			return System.Math.Max(mMaxWidth/(velocity + 1), mMinWidth);
 		}
 
 		/// <summary>

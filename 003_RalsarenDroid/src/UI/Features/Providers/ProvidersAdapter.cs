@@ -93,7 +93,7 @@ namespace Ralsaren.Droid.UI.Features.Providers
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            View itemView = (View)LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_provider, parent, false);
+            View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_provider, parent, false);
             ProvidersViewHolder vh = new ProvidersViewHolder(itemView, OnShowClick, OnMapClick, OnPdfClick);
 
             return vh;

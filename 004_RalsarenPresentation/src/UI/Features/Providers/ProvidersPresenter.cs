@@ -162,7 +162,7 @@ namespace Ralsaren.Presentation.UI.Features.Providers
                 provider.load = true;
                 if (provider.PROV_NUMPACAS != null && provider.PROV_TMALMACENADO != null)
                 {
-                    provider.PesoMedio = (double)((double)provider.PROV_TMALMACENADO / (double)provider.PROV_NUMPACAS);
+                    provider.PesoMedio = (double)provider.PROV_TMALMACENADO / (double)provider.PROV_NUMPACAS;
                 }
 
                 // ParseExact throws when the audit date does not match DomainConstants.DateFormat.
