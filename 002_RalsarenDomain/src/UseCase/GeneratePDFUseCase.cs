@@ -20,26 +20,22 @@ namespace Ralsaren.Domain.UseCase
 
         public async Task<bool> Execute(string path, Pajera store)
         {
-            bool ok = pdfService.GenerateStorePDF(path, store);
-            return ok;
+            return pdfService.GenerateStorePDF(path, store);
         }
 
         public async Task<bool> Execute(string path, Provider provider)
         {
-            bool ok = pdfService.GenerateProviderPDF(path, provider);
-            return ok;
+            return pdfService.GenerateProviderPDF(path, provider);
         }
 
         public async Task<bool> Execute(string path, TrasiegoInfo info)
         {
-            bool ok = pdfService.GenerateTrasiegoPDF(path, info);
-            return ok;
+            return pdfService.GenerateTrasiegoPDF(path, info);
         }
 
         public async Task<bool> Execute(string path, PajeraAutorizacion info)
         {
-            bool ok = pdfService.GenerateAuthorizationPDF(path, info);
-            return ok;
+            return pdfService.GenerateAuthorizationPDF(path, info);
         }
 
 

@@ -23,8 +23,7 @@ namespace Ralsaren.Domain.UseCase
         /// </summary>
         public IEnumerable<Campania> Execute()
         {
-            var response = sqliteRepository.GetCampanias();
-            return response;
+            return sqliteRepository.GetCampanias();
         }
     }
 }

@@ -22,8 +22,7 @@ namespace Ralsaren.Domain.UseCase
         /// </summary>
         public IEnumerable<Chofer> Execute()
         {
-            var response = sqliteRepository.GetChofers();
-            return response;
+            return sqliteRepository.GetChofers();
         }
     }
 }

@@ -22,8 +22,7 @@ namespace Ralsaren.Domain.UseCase
         /// </summary>
         public IEnumerable<Cultivo> Execute()
         {
-            var response = sqliteRepository.GetCultivos();
-            return response;
+            return sqliteRepository.GetCultivos();
         }
     }
 }

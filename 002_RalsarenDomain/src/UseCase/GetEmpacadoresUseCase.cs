@@ -22,8 +22,7 @@ namespace Ralsaren.Domain.UseCase
         /// </summary>
         public IEnumerable<Empacador> Execute(string plantaCod)
         {
-            var response = sqliteRepository.GetEmpacadores(plantaCod);
-            return response;
+            return sqliteRepository.GetEmpacadores(plantaCod);
         }
     }
 }

@@ -22,8 +22,7 @@ namespace Ralsaren.Domain.UseCase
         /// </summary>
         public IEnumerable<Empresa> Execute()
         {
-            var response = sqliteRepository.GetEmpresas();
-            return response;
+            return sqliteRepository.GetEmpresas();
         }
     }
 }

@@ -346,8 +346,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
 
                 }
             bitmap.Recycle();
-            var img=System.Convert.ToBase64String(byteArray);
-                return img;
+                return System.Convert.ToBase64String(byteArray);
             }
             else
             {
@@ -375,8 +374,7 @@ namespace Ralsaren.Droid.UI.Features.Inspection
 
         public async Task<string> GetPDFPathForStore(PajeraAutorizacion store)
         {
-            var readFileRequestStatus = await ShowRequestFilePermissionsDialog(store);
-            return readFileRequestStatus;
+            return await ShowRequestFilePermissionsDialog(store);
 
         }
 

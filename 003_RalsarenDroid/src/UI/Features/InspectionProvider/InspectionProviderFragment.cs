@@ -582,8 +582,6 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
             var dialog = PermissionHelperDialogFragment.NewInstance(_requestGPSPermissions);
             if (!await dialog.ShowRequestPermissionsAsync(Activity, FragmentManager, "PERMISSION_DIALOG"))
             {
-                var alert = new AlertDialog.Builder(Activity);
-                var fooDialog = alert.Create();
                 ShowDialog("no_permission", "msg_ok", null);
             }
             else
@@ -863,8 +861,6 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
             }
             else
             {
-                var alert = new AlertDialog.Builder(Activity);
-                var fooDialog = alert.Create();
                 ShowDialog("action_no_permissions", "msg_ok", null);
             }
         }
@@ -887,8 +883,6 @@ namespace Ralsaren.Droid.UI.Features.InspectionProvider
             }
             else
             {
-                var alert = new AlertDialog.Builder(Activity);
-                var fooDialog = alert.Create();
                 ShowDialog("action_no_permissions", "msg_ok", null);
             }
         }

@@ -548,9 +548,7 @@ namespace Ralsaren.Droid.UI.Features.Stores
         /// </summary>
         public async System.Threading.Tasks.Task<string> GetPDFPathForStore(Pajera store)
         {
-            string route = await ShowRequestFilePermissionsDialog(store);
-
-            return route;
+            return await ShowRequestFilePermissionsDialog(store);
         }
 
         /// <summary>
@@ -697,8 +695,7 @@ namespace Ralsaren.Droid.UI.Features.Stores
                     streamReader.BaseStream.CopyTo(memstream);
                     imageBytes = memstream.ToArray();
                 }
-                string base64 = Convert.ToBase64String(imageBytes);
-                return base64;
+                return Convert.ToBase64String(imageBytes);
             }
         }
     }

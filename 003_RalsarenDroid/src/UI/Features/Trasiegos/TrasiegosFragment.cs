@@ -472,8 +472,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
         /// </summary>
         public async Task<string> GetPDFPathForStore(Ralsaren.Domain.Model.TrasiegoInfo info)
         {
-            var requestedPermissions = await ShowRequestFilePermissionsDialog(info);
-            return requestedPermissions;
+            return await ShowRequestFilePermissionsDialog(info);
         }
 
         private async Task<string> ShowRequestFilePermissionsDialog(TrasiegoInfo info)
