@@ -958,17 +958,17 @@ namespace Ralsaren.Data.Model.Mapper
                 if (data.PACASAPTAS.HasValue)
                 {
                     trasiego.NumPacas = data.PACASAPTAS.Value;
-                    trasiego.TipoTrasiego = 1;
+                    trasiego.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR;
                 }
                 if (data.PACASCAMBIAR.HasValue)
                 {
                     trasiego.NumPacas = data.PACASCAMBIAR.Value;
-                    trasiego.TipoTrasiego = 2;
+                    trasiego.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR;
                 }
                 if (data.PACASRECOLOCAR.HasValue)
                 {
                     trasiego.NumPacas = data.PACASRECOLOCAR.Value;
-                    trasiego.TipoTrasiego = 3;
+                    trasiego.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR;
                 }
             }
             catch (Exception)
@@ -1077,17 +1077,17 @@ namespace Ralsaren.Data.Model.Mapper
                 if (data.PACASDESCARGAR.HasValue)
                 {
                     trasiego.NumPacas = data.PACASDESCARGAR.Value;
-                    trasiego.TipoTrasiego = 1;
+                    trasiego.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR;
                 }
                 if (data.PACASCAMBIAR.HasValue)
                 {
                     trasiego.NumPacas = data.PACASCAMBIAR.Value;
-                    trasiego.TipoTrasiego = 2;
+                    trasiego.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR;
                 }
                 if (data.PACASCARGAR.HasValue)
                 {
                     trasiego.NumPacas = data.PACASCARGAR.Value;
-                    trasiego.TipoTrasiego = 4;
+                    trasiego.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR;
                 }
             }
             catch (Exception)

@@ -82,7 +82,7 @@ namespace Ralsaren.Domain.UseCase
 
             List<Sincro> Delete = new List<Sincro>();
 
-            List<Sincro> DeleteUpdate = pending.Where(x => x.Type == 0).ToList();
+            List<Sincro> DeleteUpdate = pending.Where(x => x.Type == (int)SincroType.Inspection).ToList();
             for (int j = 0; j < DeleteUpdate.Count(); j++)
             {
                 // Each match group holds the records that share an inspection code, or the same
@@ -121,13 +121,13 @@ namespace Ralsaren.Domain.UseCase
             for (int c = 0; c < pending.Count(); c++)
             {
                 var p = pending.ElementAt(c);
-                if (p.Type == 1)
+                if (p.Type == (int)SincroType.Trasiego)
                     response = await SincroTrasiego(p);
-                else if (p.Type == 0)
+                else if (p.Type == (int)SincroType.Inspection)
                     response = await SincroInspection(p, pending);
-                else if (p.Type == 2)
+                else if (p.Type == (int)SincroType.Attachemnt)
                     response = await SincroAdjunto(p);
-                else if (p.Type == 3)
+                else if (p.Type == (int)SincroType.Delete)
                     response = await SincroDelete(p);
                 else if (p.Type == (int)SincroType.Provider)
                     response = await SincroProvider(p, pending);
@@ -502,7 +502,7 @@ namespace Ralsaren.Domain.UseCase
 
                 generatePDFUseCase = Locator.Current.GetService<GeneratePDFUseCase>();
 
-                var ficha = info.TDIGIADJUNTOS.LastOrDefault(x => x.DgadTipo == 7);
+                var ficha = info.TDIGIADJUNTOS.LastOrDefault(x => x.DgadTipo == (int)AdjuntoInfo.AdjuntoType.Ficha);
                 if (ficha != null)
                 {
                     // The server codes are copied first so the PDF and the file name show the

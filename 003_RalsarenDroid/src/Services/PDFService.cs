@@ -1689,7 +1689,7 @@ namespace Ralsaren.Droid.Services
 
             // Only attachments of type 1 are printed, each on its own page after the inspection
             // sheet.
-            var dibujos = inspeccion.TDIGIADJUNTOS.Where(x => x.DgadTipo == 1);
+            var dibujos = inspeccion.TDIGIADJUNTOS.Where(x => x.DgadTipo == (int)AdjuntoInfo.AdjuntoType.Dibujo);
             foreach (var dibujo in dibujos)
             {
                 document.NewPage();
@@ -2105,16 +2105,16 @@ namespace Ralsaren.Droid.Services
                 // header null.
                 switch (info.TipoTrasiego)
                 {
-                    case (1):
+                    case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                         header = "DESCARGA " + info.Destino.NombrePajera;
                         break;
-                    case (2):
+                    case TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR:
                         header = "Venta " + info.Destino.NombrePajera;
                         break;
-                    case (3):
+                    case TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR:
                         header = "Venta " + info.Destino.NombrePajera;
                         break;
-                    case (4):
+                    case TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR:
                         header = "Venta " + info.Destino.NombrePajera;
                         break;
                 }
@@ -2183,7 +2183,7 @@ namespace Ralsaren.Droid.Services
                 // An unloading shows the supplier code. Every other type shows the customer code.
                 switch (info.TipoTrasiego)
                 {
-                    case (1):
+                    case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                         cell = new PdfPCell(new Phrase(info.Empresa.CODSAP, new iTextSharp.text.Font(iTextSharp.text.Font.TIMES_ROMAN, 27)));
                         break;
                     default:

@@ -407,7 +407,7 @@ namespace Ralsaren.Data.Repository
             // MERCANCIA, whatever Origen holds.
             switch (info.TipoTrasiego)
             {
-                case 1:
+                case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                     // In the supplier branch of type 1, the crane operator (Gruista) fills the
                     // driver field. Gruista, TipoBiomasa, TipoPaca, Destino and Empresa must all
                     // be set. Matricula and OrigenDescarga may be null and are then sent as null.
@@ -459,7 +459,7 @@ namespace Ralsaren.Data.Repository
 
                     break;
 
-                case 2:
+                case TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR:
                     // Type 2 differs from type 1 in two ways. The supplier payload carries
                     // BITR_PESOTM and has no unload-kind flag, so TipoDescarga is not read here
                     // and may be null.
@@ -508,7 +508,7 @@ namespace Ralsaren.Data.Repository
 
                     break;
 
-                case 3:
+                case TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR:
                     // Type 3 uses the truck driver (Chofer) as BITR_CONDUCTOR, not the crane
                     // operator. Chofer is optional here, so the driver field is sent as null when
                     // no driver is chosen. Gruista is never read in this branch.
@@ -529,7 +529,7 @@ namespace Ralsaren.Data.Repository
                     };
                     break;
 
-                case 4:
+                case TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR:
                     // Type 4 ignores Origen being null and always builds a yard-to-yard move.
                     // Origen, Chofer, Gruista and Matricula must therefore be set for this type.
                     request.MERCANCIA = new MercanciaData()

@@ -234,10 +234,10 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             }
             switch (inspeccion.INSP_AlineacionCamino)
             {
-                case 1:
+                case (int)CAMINO.PARALELA:
                     SetCamino(CAMINO.PARALELA);
                     break;
-                case 2:
+                case (int)CAMINO.PERPENDICULAR:
                     SetCamino(CAMINO.PERPENDICULAR);
                     break;
                 default:
@@ -824,10 +824,10 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                 case CAMINO.PARALELA:
                     // The path alignment codes must mirror LoadData: 1 means parallel and 2 means
                     // perpendicular.
-                    inspeccion.INSP_AlineacionCamino = 1;
+                    inspeccion.INSP_AlineacionCamino = (int)CAMINO.PARALELA;
                     break;
                 case CAMINO.PERPENDICULAR:
-                    inspeccion.INSP_AlineacionCamino = 2;
+                    inspeccion.INSP_AlineacionCamino = (int)CAMINO.PERPENDICULAR;
                     break;
                 default:
                     inspeccion.INSP_AlineacionCamino = null;

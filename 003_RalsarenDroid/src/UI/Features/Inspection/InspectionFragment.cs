@@ -890,8 +890,8 @@ namespace Ralsaren.Droid.UI.Features.Inspection
                 }
                 switch (actual?.INSP_AlineacionCamino)
                 {
-                    case 1: SetCamino(CAMINO.PARALELA); break;
-                    case 2: SetCamino(CAMINO.PERPENDICULAR); break;
+                    case (int)CAMINO.PARALELA: SetCamino(CAMINO.PARALELA); break;
+                    case (int)CAMINO.PERPENDICULAR: SetCamino(CAMINO.PERPENDICULAR); break;
                     default: SetCamino(CAMINO.NULL); break;
                 }
                 switch (actual?.INSP_ZonsInundablesOn)
@@ -952,8 +952,8 @@ namespace Ralsaren.Droid.UI.Features.Inspection
             }
             switch (caminoStatus)
             {
-                case CAMINO.PARALELA: inspection.INSP_AlineacionCamino = 1; break;
-                case CAMINO.PERPENDICULAR: inspection.INSP_AlineacionCamino = 2; break;
+                case CAMINO.PARALELA: inspection.INSP_AlineacionCamino = (int)CAMINO.PARALELA; break;
+                case CAMINO.PERPENDICULAR: inspection.INSP_AlineacionCamino = (int)CAMINO.PERPENDICULAR; break;
                 default: inspection.INSP_AlineacionCamino = null; break;
             }
             switch (inundableStatus)

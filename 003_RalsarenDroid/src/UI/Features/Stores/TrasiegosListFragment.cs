@@ -201,22 +201,22 @@ namespace Ralsaren.Droid.UI.Features.Stores
         void ButtonStatus_Click(object sender, EventArgs e)
         {
             // Transfer type 0 means all; any sender not matched below falls back to it.
-            int tipoTrasiego = 0;
+            int tipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_ALL;
             if (sender.Equals(buttonDescargas))
             {
-                tipoTrasiego = 1;
+                tipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR;
             }
             else if (sender.Equals(buttonCambiados))
             {
-                tipoTrasiego = 2;
+                tipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR;
             }
             else if (sender.Equals(buttonRecolocados))
             {
-                tipoTrasiego = 3;
+                tipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR;
             }
             else if (sender.Equals(buttonCompleto))
             {
-                tipoTrasiego = 4;
+                tipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR;
             }
             // The presenter is told first, then the buttons are restyled to match.
             presenter.TipoTrasiegoSelected(tipoTrasiego);
@@ -279,24 +279,24 @@ namespace Ralsaren.Droid.UI.Features.Stores
             TextView tv2 = null;
             switch (tipoTrasiego)
             {
-                case 0:
+                case TrasiegoInfo.TIPO_TRASIEGO_ALL:
                     // The active filter is disabled so tapping it again does nothing.
                     this.buttonAll.Enabled = false;
                     tv = textAll; tv2 = textAll2;
                     break;
-                case 1:
+                case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                     this.buttonDescargas.Enabled = false;
                     tv = textDescargas; tv2 = textDescargas2;
                     break;
-                case 2:
+                case TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR:
                     this.buttonCambiados.Enabled = false;
                     tv = textCambiados; tv2 = textCambiados2;
                     break;
-                case 3:
+                case TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR:
                     this.buttonRecolocados.Enabled = false;
                     tv = textRecolocados; tv2 = textRecolocados2;
                     break;
-                case 4:
+                case TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR:
                     this.buttonCompleto.Enabled = false;
                     tv = textCompleto; tv2 = textCompleto2;
                     break;

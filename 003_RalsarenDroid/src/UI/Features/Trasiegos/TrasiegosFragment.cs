@@ -629,7 +629,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
             switch (selectedMode)
             {
                 case TrasiegosMode.DESCARGA:
-                    info.TipoTrasiego = 1;
+                    info.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR;
                     switch (selectedTipo)
                     {
                         case TrasiegosTipo.MERCANCIA:
@@ -639,7 +639,7 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                     }
                     break;
                 case TrasiegosMode.CAMBIAR:
-                    info.TipoTrasiego = 2;
+                    info.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR;
                     switch (selectedTipo)
                     {
                         case TrasiegosTipo.MERCANCIA:
@@ -649,12 +649,12 @@ namespace Ralsaren.Droid.UI.Features.Trasiegos
                     }
                     break;
                 case TrasiegosMode.RECOLOCAR:
-                    info.TipoTrasiego = 3;
+                    info.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR;
                     // Recolocado passes true so the provider form validates in relocation mode;
                     // Descarga and Cambio pass false.
                     return proveedorView.CheckAndFill(info, true);
                 case TrasiegosMode.COMPLETAR:
-                    info.TipoTrasiego = 4;
+                    info.TipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR;
                     return mercanciaView.CheckAndFill(info);
             }
             return null;

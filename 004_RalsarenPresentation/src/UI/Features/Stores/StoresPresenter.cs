@@ -400,7 +400,7 @@ namespace Ralsaren.Presentation.UI.Features.Stores
             {
                 if (inspeccion.TDIGIADJUNTOS == null)
                     inspeccion.TDIGIADJUNTOS = new List<Adjunto>();
-                var dibujos = inspeccion.TDIGIADJUNTOS.Where(x => x.DgadTipo == 1);
+                var dibujos = inspeccion.TDIGIADJUNTOS.Where(x => x.DgadTipo == (int)AdjuntoInfo.AdjuntoType.Dibujo);
                 foreach (var adjunto in dibujos)
                 {
                     if (View.FileExist(adjunto))

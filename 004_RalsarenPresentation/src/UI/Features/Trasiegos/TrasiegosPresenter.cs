@@ -180,25 +180,25 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
                 // MERCANCIA. Other values keep the current mode and tipo.
                 switch (selectedTrasiego.TipoTrasiego)
                 {
-                    case 1:
+                    case TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR:
                         selectedMode = TrasiegosMode.DESCARGA;
                         if (selectedTrasiego.Origen == null)
                             selectedTipo = TrasiegosTipo.PROVEEDOR;
                         else
                             selectedTipo = TrasiegosTipo.MERCANCIA;
                         break;
-                    case 2:
+                    case TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR:
                         selectedMode = TrasiegosMode.CAMBIAR;
                         if (selectedTrasiego.Origen == null)
                             selectedTipo = TrasiegosTipo.PROVEEDOR;
                         else
                             selectedTipo = TrasiegosTipo.MERCANCIA;
                         break;
-                    case 3:
+                    case TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR:
                         selectedMode = TrasiegosMode.RECOLOCAR;
                         selectedTipo = TrasiegosTipo.PROVEEDOR;
                         break;
-                    case 4:
+                    case TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR:
                         selectedMode = TrasiegosMode.COMPLETAR;
                         selectedTipo = TrasiegosTipo.MERCANCIA;
                         break;

@@ -100,7 +100,7 @@ namespace Ralsaren.Presentation.UI.Features.TrasiegosList
             getTrasiegosUseCase = Locator.Current.GetService<GetTrasiegosUseCase>();
             getPlantasUseCase = Locator.Current.GetService<GetPlantasUseCase>();
             selectedPlant = Plants.NULL;
-            selectedTipoTrasiego = 0;
+            selectedTipoTrasiego = TrasiegoInfo.TIPO_TRASIEGO_ALL;
             selectedOrderOption = OrderOption.IdTicket;
             // The list opens sorted by note number, highest first.
             selectedOrderType = OrderType.Descending;
@@ -236,10 +236,10 @@ namespace Ralsaren.Presentation.UI.Features.TrasiegosList
             // Per-type counts for the selected plant, ignoring the search text, type and date
             // filters; types are numbered 1 to 4.
             View.SetTrasiegosInfo(
-                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == 1).Count(),
-                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == 2).Count(),
-                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == 3).Count(),
-                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == 4).Count()
+                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == TrasiegoInfo.TIPO_TRASIEGO_DESCARGAR).Count(),
+                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == TrasiegoInfo.TIPO_TRASIEGO_CAMBIAR).Count(),
+                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == TrasiegoInfo.TIPO_TRASIEGO_RECOLOCAR).Count(),
+                trasiegos.Where(x => x.Plant.Equals(selectedPlant) && x.TipoTrasiego == TrasiegoInfo.TIPO_TRASIEGO_COMPLETAR).Count()
             );
         }
 
