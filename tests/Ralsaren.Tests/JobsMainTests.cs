@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Ralsaren.Tests;
 
-// Jobs 1-4, 15, 16: start, sign in, update, synchronise, logout and the pending-queue admin, on the real screens.
+// Start, sign in, update, synchronise, logout and the pending-queue admin, on the real screens.
 [Collection("Locator")]
 public class JobsMainTests
 {

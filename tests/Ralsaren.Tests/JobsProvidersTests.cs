@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Ralsaren.Tests;
 
-// Jobs 9 (providers list), 10 (provider inspection) and 14 (map), driven on the device's screens.
+// The providers list, the provider inspection and the map, driven on the device's screens.
 [Collection("Locator")]
 public class JobsProvidersTests
 {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Ralsaren.Tests;
 
-// Jobs 5-8: the stores list, a store's PDF, the store inspection and its drawings, on the real screens.
+// The stores list, a store's PDF, the store inspection and its drawings, on the real screens.
 [Collection("Locator")]
 public class JobsStoresTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Ralsaren.Tests;
 
-// Jobs 11-13: the trasiegos list, a new trasiego and the plant documents, driven on the device.
+// The trasiegos list, a new trasiego and the plant documents, driven on the device.
 [Collection("Locator")]
 public class JobsTrasiegosTests
 {
@@ -42,7 +42,7 @@ public class JobsTrasiegosTests
     }
 
     [Fact]
-    public void Job11_ListFiltersSearchesAndPrintsTickedTickets()
+    public void ListFiltersSearchesAndPrintsTickedTickets()
     {
         Start("MTP-200");
         Tap("buttonMiajadasList");
@@ -66,7 +66,7 @@ public class JobsTrasiegosTests
     }
 
     [Fact]
-    public void Job11_PrintWithNoPrinterStopsWithAnError()
+    public void PrintWithNoPrinterStopsWithAnError()
     {
         Start();
         Tap("imgCheck", 0);
@@ -77,7 +77,7 @@ public class JobsTrasiegosTests
     }
 
     [Fact]
-    public void Job12_NewSupplierTrasiegoIsPrintedSavedAndListed()
+    public void NewSupplierTrasiegoIsPrintedSavedAndListed()
     {
         OpenNew("MTP-200");
         Assert.DoesNotContain("trasiego_proveedor_pesokg", TestDevice.Screen);
@@ -106,7 +106,7 @@ public class JobsTrasiegosTests
     }
 
     [Fact]
-    public void Job12_EmptyRequiredFieldIsRefusedAndNothingPrinted()
+    public void EmptyRequiredFieldIsRefusedAndNothingPrinted()
     {
         OpenNew("MTP-200");
         Pick("trasiego_proveedor_empresa", 1);
@@ -117,7 +117,7 @@ public class JobsTrasiegosTests
     }
 
     [Fact]
-    public void Job12_GoodsTrasiegoWithNoPrinterCanBeSavedUnprinted()
+    public void GoodsTrasiegoWithNoPrinterCanBeSavedUnprinted()
     {
         OpenNew(null);
         Tap("buttonMercancia");
@@ -141,7 +141,7 @@ public class JobsTrasiegosTests
     }
 
     [Fact]
-    public void Job13_DocumentIsDownloadedAndOpened()
+    public void DocumentIsDownloadedAndOpened()
     {
         Start();
         Tap("buttonDoc");
@@ -153,7 +153,7 @@ public class JobsTrasiegosTests
     }
 
     [Fact]
-    public void Job13_RefusedStoragePermissionOpensNothing()
+    public void RefusedStoragePermissionOpensNothing()
     {
         Start();
         Tap("buttonDoc");
