@@ -43,8 +43,7 @@ namespace Ralsaren.Droid.UI.Features.DocumentList
 
         internal static DocumentListFragment NewInstance()
         {
-            var fragment = new DocumentListFragment();
-            return fragment;
+            return new DocumentListFragment();
         }
 
 

@@ -75,8 +75,7 @@ namespace Ralsaren.Droid.UI.Features.Stores
 
         public static StoresFragment NewInstance()
         {
-            StoresFragment fragment = new StoresFragment();
-            return fragment;
+            return new StoresFragment();
         }
 
         public void SetMainPresenter(MainPresenter presenter)
