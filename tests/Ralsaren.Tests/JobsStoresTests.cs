@@ -98,6 +98,12 @@ public class JobsStoresTests
         Type("edit_Name", name);
         Pick("listedit_propietario", 1);
         Pick("listedit_Pais", 1);
+        // West of 6° W (UTM zone 29), the Catastro is asked at the GPS position itself.
+        Tap("listedit_CC");
+        Tap("select_dialog_listview", All(@"\[\d+\] ""?([^""\n]*)").IndexOf("Extremadura"));
+        TestDevice.Do(() => DeviceRuntime.SetGps(39.16, -6.02));
+        Tap("buttonLocation");
+        Assert.Equal(("14", "210"), (Text("edit_Poligono"), Text("edit_Parcela")));
         Tap("listedit_CC");
         Tap("select_dialog_listview", All(@"\[\d+\] ""?([^""\n]*)").IndexOf("Comunidad Foral de Navarra"));
         TestDevice.Do(() => DeviceRuntime.SetGps(42.58, -1.27));

@@ -873,11 +873,13 @@ namespace Ralsaren.Presentation.UI.Features.Inspection
             if (comunidad != null && comunidad.CCAACod!=null)
             {
 
-                // The GPS path converts degrees to UTM with the library's own zone, not the fixed
-                // zone 30T. The lookup runs only when a community is selected, and failures are
+                // Navarra is looked up by UTM easting and northing, the Catastro by the GPS degrees
+                // themselves. The lookup runs only when a community is selected, and failures are
                 // silently ignored.
                 var utm = new Coordinate(coordinates.Item1, coordinates.Item2).UTM;
-                TaskGenericResponse<CatastroInfo> info = await GetCatastroInfo((int)utm.Easting, (int)utm.Northing, comunidad.CCAACod.Equals("NA"));
+                TaskGenericResponse<CatastroInfo> info = comunidad.CCAACod.Equals("NA")
+                    ? await GetCatastroInfo((int)utm.Easting, (int)utm.Northing, true)
+                    : await consultaCatastroInfoUseCase.Execute(coordinates.Item2, coordinates.Item1);
 
                 if (info.ErrorCode == 0)
                 {
