@@ -95,8 +95,12 @@ public class JobsTrasiegosTests
         TestDevice.Do(() => DeviceRuntime.Type("trasiego_proveedor_humedad", "11.5"));
         Tap("buttonSavePrint");
         Until("Imprimir copia");
-        Button("Continuar");
+        // The printer goes out of reach before the copy: the printed ticket is still saved.
+        Environment.SetEnvironmentVariable("RALSAREN_PRINTER", null);
+        Button("Imprimir copia");
         Until("Trasiego guardado e impreso correctamente.");
+        Button("Aceptar");
+        Until("No se ha podido imprimir.");
         Button("Aceptar");
 
         var albaran = Regex.Matches(Printed(), @"Nº Albarán:\s+(\d+)").Last().Groups[1].Value;

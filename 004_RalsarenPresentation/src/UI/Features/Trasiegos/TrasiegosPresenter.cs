@@ -322,14 +322,13 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
                 {
                     print_error = true;
                 }
-                // An extra copy is offered only after the first print succeeded. If the copy
-                // fails, print_error becomes true and the failure dialog still appears, even
-                // though one copy was already printed.
+                // An extra copy is offered only after the first print succeeded. A failed copy
+                // is only reported: the ticket was printed, so the trasiego is still saved.
                 if (!print_error)
                 {
                     var copy = await AskCopy();
-                    if(copy)
-                        print_error = await Print(info, printService, list);
+                    if(copy && await Print(info, printService, list))
+                        View.ShowDialog("print_only_error", "msg_ok");
                 }
                 // Saving happens only after a successful print or when the user picks continue.
                 // Cancel saves nothing. Retry starts SaveTrasiego again from scratch.
@@ -348,7 +347,7 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
                     }, "msg_cancel", () => View.HideLoading());
                     return;
                 }
-                // Reached only when every print attempt, including any copy, succeeded.
+                // Reached only when the ticket was printed.
                 saveTrasiegoUseCase.Execute(info);
                 View.HideLoading();
                 View.ShowDialog("trasiegos_finish_ok", "msg_ok");
