@@ -352,7 +352,12 @@ namespace Ralsaren.Presentation.UI.Features.Trasiegos
                 View.HideLoading();
                 View.ShowDialog("trasiegos_finish_ok", "msg_ok");
                 View.Clear();
-            });
+            }).ContinueWith(t =>
+            {
+                // An exception in the steps above would otherwise leave the loading indicator up.
+                View.HideLoading();
+                View.ShowDialog("generic_error", "msg_ok");
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
