@@ -410,41 +410,48 @@ namespace Ralsaren.Droid.Services
             var _taskCompletion = new TaskCompletionSource<bool>();
             Splat.Locator.Current.GetService<Activity>().RunOnUiThread(async () =>
             {
-                //Abrimos la conexión
-                MPosControllerDevices device = await OpenPrinterService(_connectionInfo);
-                _printer = device as MPosControllerPrinter;
+                try
+                {
+                    //Abrimos la conexión
+                    MPosControllerDevices device = await OpenPrinterService(_connectionInfo);
+                    _printer = device as MPosControllerPrinter;
 
-                await _printer.setTransaction(1);
-                await _printer.directIO(new byte[] { 0x1B, 0x40 });
+                    await _printer.setTransaction(1);
+                    await _printer.directIO(new byte[] { 0x1B, 0x40 });
 
-                uint seq = 0;
+                    uint seq = 0;
 
-                await _printer.printText(
-						$"{seq}" + "_Hola Xamarin\n" , new MPosFontAttribute()
-						{
-							CodePage = 437
-						});
-
-
-				await _printer.printText("                                          \n", new MPosFontAttribute()
-				{
-					Underline = MPosFontUnderline.ON_1DOT,
-					FontType = MPosFontType.FONT_A
-				});
-
-				await _printer.printText("Hola" +
-						"                                    50\n", new MPosFontAttribute()
-						{
-							Underline = MPosFontUnderline.ON_1DOT,
-							FontType = MPosFontType.FONT_A
-						});
+                    await _printer.printText(
+							$"{seq}" + "_Hola Xamarin\n" , new MPosFontAttribute()
+							{
+								CodePage = 437
+							});
 
 
+					await _printer.printText("                                          \n", new MPosFontAttribute()
+					{
+						Underline = MPosFontUnderline.ON_1DOT,
+						FontType = MPosFontType.FONT_A
+					});
 
-				await _printer.directIO(new byte[] { 0x1B, 0x4A, 175 });
-                await _printer.setTransaction(0);
+					await _printer.printText("Hola" +
+							"                                    50\n", new MPosFontAttribute()
+							{
+								Underline = MPosFontUnderline.ON_1DOT,
+								FontType = MPosFontType.FONT_A
+							});
 
-                _taskCompletion.SetResult(true);
+
+
+					await _printer.directIO(new byte[] { 0x1B, 0x4A, 175 });
+                    await _printer.setTransaction(0);
+
+                    _taskCompletion.SetResult(true);
+                }
+                catch (Exception ex)
+                {
+                    _taskCompletion.SetException(ex);
+                }
             });
 
             await _taskCompletion.Task;
@@ -507,6 +514,7 @@ namespace Ralsaren.Droid.Services
 			catch (Exception ex)
 			{
 				Trace.TraceError(ex.Message);
+				_printer = null;
 			}
 			finally
 			{
