@@ -72,6 +72,7 @@ public class JobsProvidersTests
         finally { TestDevice.Do(() => DeviceRuntime.SetNetwork("wifi")); }
         Assert.Equal(plant, Text("listedit_planta"));
         TestDevice.Do(() => DeviceRuntime.Type("edit_ceniza", "12.5"));
+        TestDevice.Do(() => DeviceRuntime.Type("edit_oxigeno", "7.25"));
         TestDevice.Do(() => DeviceRuntime.Tap("layout_btn_foto"));
         TestDevice.Do(() => DeviceRuntime.PressDialogButton("Cámara"));
         var file = Path.Combine(Path.GetTempPath(), "ralsaren-foto.jpg");
@@ -85,6 +86,11 @@ public class JobsProvidersTests
         JToken sent = null;
         for (int i = 0; i < 50 && (double?)sent?["PAPP_CENIZAS"] != 12.5; i++) { await Task.Delay(100); sent = await ServerProvider("Corral de Sangüesa"); }
         Assert.Equal(12.5, (double)sent["PAPP_CENIZAS"]);
+        // The quality table of its PDF shows the oxygen value.
+        TestDevice.Do(() => DeviceRuntime.Type("editSearch", "corral"));
+        TestDevice.Do(() => DeviceRuntime.Tap("imagePdf", 0));
+        var pdf = System.Text.RegularExpressions.Regex.Match(TestDevice.Said, @"opened: (\S+Proveedor_\S+\.pdf)").Groups[1].Value;
+        Assert.Contains("(7.25)", System.Text.Encoding.Latin1.GetString(new iTextSharp.text.pdf.PdfReader(pdf).GetPageContent(1)));
     }
 
     [Fact]
